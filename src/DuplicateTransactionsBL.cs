@@ -38,7 +38,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 MFMiscellaneousDAL = CreateDALInstance();
                 return MFMiscellaneousDAL.GetData(filterBy);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -56,7 +56,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 MFMiscellaneousDAL = CreateDALInstance();
                 return MFMiscellaneousDAL.GetDetailData(filterBy);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -74,7 +74,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 MFMiscellaneousDAL = CreateDALInstance();
                 return MFMiscellaneousDAL.SaveData(detailData);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

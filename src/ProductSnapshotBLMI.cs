@@ -53,7 +53,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 return ProcessData(dsProductDetail);
 
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -69,7 +69,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 if (this.iMIMiscellaneousDAL == null)
                     this.iMIMiscellaneousDAL = MIMiscellaneousDALFactoryMI.GetMIMiscellaneousDAL(dataLibrary, MIMiscellaneous.ProductSnapshot);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -104,7 +104,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 //create data table for Boundary Data
                 dsProductSnapShot.Tables.Add(ProcessBoundaryData(dsProductDetail.Tables["BoundaryData"]));
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -154,7 +154,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 isHealthPlan = Convert.ToBoolean(productData.Rows[0]["IsHealthPlan"]);
                 isULIPPlan = Convert.ToBoolean(productData.Rows[0]["IsULIPPlan"]);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -232,7 +232,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -377,7 +377,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                 
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -399,7 +399,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     row["ChargeType"] = indexTable.Select("RowID = " + row["RowID"])[0]["IndexText"] + " " + row["ChargeType"];                    
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -423,7 +423,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 indexTable.Rows.Add(6, "[F]");
                 return indexTable;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -463,7 +463,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 rwCharges["FM Charges"] = tempValue;
                 newChargesTable.Rows.Add(rwCharges);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -638,7 +638,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 rwCharges["Allocation Charges"] = tempValue;
                 newChargesTable.Rows.Add(rwCharges);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -886,7 +886,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 
                 newChargesTable.Rows.Add(rwCharges);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -920,7 +920,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -951,7 +951,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }
@@ -1022,7 +1022,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         boundaryTable.Rows.Add(row);
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     throw;
                 }

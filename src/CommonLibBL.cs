@@ -1,0 +1,72 @@
+using System;
+using System.Data;
+using Bralerio.Shared;
+using Bralerio.Shared.DataAccess;
+using Bralerio.Shared.VMGold.MF;
+using Bralerio.AppServices.DataAccess.DALFactory.VMGold.MF;
+using Bralerio.AppServices.DataAccess.IDAL.VMGold.MF;
+
+namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
+{
+    /// <summary>
+    /// The lookups and computations that several BL classes share: holidays, NAVs, STT, FIFO
+    /// lots, average cost, offered brokerage and the SIP/STP instalments due.
+    /// </summary>
+    public class CommonLibBL
+    {
+        DataLib dataLibrary = null;
+
+        public CommonLibBL(DataLib dataLib)
+        {
+            dataLibrary = dataLib;
+        }
+
+        public DataTable GetHoliday()
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetNextDayNAV(int fundId, DateTime navDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public double GetNAV(int fundId, DateTime navDate, int days)
+        {
+            throw new NotImplementedException();
+        }
+
+        public decimal GetSTT(int sttType, DateTime transactionDate, decimal currentSTT)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable CalculateFIFO(int foliId, int fundId, DateTime transactionDate, decimal cbUnits, int fundCateId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public decimal GetAVGCost(int foliId, int fundId, DateTime transactionDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DBParameters GetBrokerageOffered(DateTime tranDate, int fundId, int tranTypeId, decimal investedAmount,
+            decimal units, int brokFrom, int brokFromId, int foliId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetSIPTranscations(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
+            ProgressTask progressTask, bool showTranscAndMaster)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataSet GetSTPTranscations(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
+            ProgressTask progressTask, bool showTranscAndMaster)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
