@@ -45,3 +45,135 @@ CREATE TABLE forms (
     amcid int,
     formpath text
 );
+
+CREATE TABLE salechannel (
+    salechanid serial PRIMARY KEY,
+    channame text NOT NULL,
+    chanshorname text,
+    tdsperc numeric DEFAULT 0
+);
+
+CREATE TABLE folio (
+    foliid serial PRIMARY KEY,
+    folinumb text NOT NULL,
+    amcid int REFERENCES amc,
+    investorname text,
+    salechanid int REFERENCES salechannel,
+    iscorp boolean NOT NULL DEFAULT false,
+    email text
+);
+
+-- isinward: the type adds units to the folio (purchase, reinvestment, switch or transfer in).
+CREATE TABLE trantype (
+    trantypeid int PRIMARY KEY,
+    trantypename text NOT NULL,
+    isinward boolean NOT NULL
+);
+
+INSERT INTO trantype (trantypeid, trantypename, isinward) VALUES
+    (1, 'Purchase', true),
+    (2, 'Redemption', false),
+    (3, 'Dividend Payout', false),
+    (4, 'Dividend Reinvestment', true),
+    (5, 'Switch In', true),
+    (6, 'Switch Out', false),
+    (7, 'SIP', true),
+    (8, 'STP In', true),
+    (9, 'STP Out', false);
+
+CREATE TABLE mftransaction (
+    tranid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    fundid int NOT NULL,
+    trantypeid int NOT NULL REFERENCES trantype,
+    trandate timestamp NOT NULL,
+    amount numeric NOT NULL DEFAULT 0,
+    units numeric NOT NULL DEFAULT 0,
+    nav numeric,
+    salechanid int,
+    tranloadamou numeric DEFAULT 0,
+    brokfrom int,
+    brokfromid int
+);
+
+-- Brokerage rates: upfront (istrail false, slabs by amount) and trail (slabs by holding days).
+-- An empty trantypeid, salechanid, brokfrom or brokfromid applies to all.
+CREATE TABLE brokeragerate (
+    brokrateid serial PRIMARY KEY,
+    fundid int NOT NULL,
+    istrail boolean NOT NULL DEFAULT false,
+    trantypeid int,
+    salechanid int,
+    brokfrom int,
+    brokfromid int,
+    effedate timestamp NOT NULL,
+    minamount numeric,
+    maxamount numeric,
+    mindays int,
+    maxdays int,
+    brokrate numeric NOT NULL,
+    calcon smallint
+);
+
+CREATE TABLE specialbrokerage (
+    specbrokid serial PRIMARY KEY,
+    amcid int,
+    fundid int,
+    salechanid int,
+    fromdate timestamp,
+    todate timestamp,
+    brokrate numeric
+);
+
+-- Upfront brokerage payable to a sales channel on a transaction.
+CREATE TABLE upfrontpayable (
+    upfrpayaid serial PRIMARY KEY,
+    tranid int NOT NULL REFERENCES mftransaction,
+    salechanid int,
+    brokrate numeric,
+    brokamount numeric,
+    paiddate timestamp
+);
+
+-- Upfront brokerage receivable from the AMC on a transaction: rate offered, calculation basis
+-- (1 gross, 2 net of load), amount billed, amount credited and their difference.
+CREATE TABLE upfrontreceivable (
+    upfrreceid serial PRIMARY KEY,
+    tranid int NOT NULL REFERENCES mftransaction,
+    brokrateoffe numeric,
+    calcon smallint,
+    brokbillamou numeric,
+    brokcredamou numeric,
+    brokdiff numeric
+);
+
+CREATE TABLE trailpayable (
+    traipayaid serial PRIMARY KEY,
+    amcid int,
+    fundid int,
+    foliid int,
+    salechanid int,
+    fromdate timestamp,
+    todate timestamp,
+    trailamount numeric,
+    paiddate timestamp
+);
+
+CREATE TABLE trailreceivable (
+    trairecid serial PRIMARY KEY,
+    amcid int,
+    fundid int,
+    foliid int,
+    fromdate timestamp,
+    todate timestamp,
+    trailamount numeric,
+    receamount numeric
+);
+
+CREATE TABLE clientnominee (
+    nomiid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    nominame text NOT NULL,
+    relation text,
+    percentage numeric
+);

@@ -51,10 +51,25 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The upfront brokerage rate in force on the date for the fund, transaction type,
+        /// brokerage source and amount slab: BrokerageRate and CalculateOn (0 and 0 when none).
+        /// </summary>
         public DBParameters GetBrokerageOffered(DateTime tranDate, int fundId, int tranTypeId, decimal investedAmount,
             decimal units, int brokFrom, int brokFromId, int foliId)
         {
-            throw new NotImplementedException();
+            DBParameters parameters = new DBParameters();
+            parameters.Add(new DBParameter("TranDate", tranDate));
+            parameters.Add(new DBParameter("FundID", fundId));
+            parameters.Add(new DBParameter("TranTypeID", tranTypeId));
+            parameters.Add(new DBParameter("Amount", investedAmount));
+            parameters.Add(new DBParameter("BrokFrom", brokFrom));
+            parameters.Add(new DBParameter("BrokFromID", brokFromId));
+            DataTable rate = Process(parameters, "GetBrokerageOffered");
+            DBParameters offered = new DBParameters();
+            offered.Add(new DBParameter("BrokerageRate", rate.Rows.Count > 0 ? rate.Rows[0]["BrokerageRate"] : 0));
+            offered.Add(new DBParameter("CalculateOn", rate.Rows.Count > 0 ? DBLibrary.IsNull(rate.Rows[0]["CalculateOn"], typeof(short), 0) : 0));
+            return offered;
         }
 
         public DataTable GetSIPTranscations(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
@@ -67,6 +82,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             ProgressTask progressTask, bool showTranscAndMaster)
         {
             throw new NotImplementedException();
+        }
+
+        private DataTable Process(DBParameters parameters, string name)
+        {
+            IMFMiscellaneousDALExtended dal = new MFMiscellaneousDALFactory(dataLibrary)
+                .GetMFMiscellaneousDALExtended(MFMiscellaneous.CommonLib);
+            return dal.ProcessData(parameters, name).Tables[0];
         }
     }
 }

@@ -29,7 +29,9 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         public DataTable GetData(object filterBy)
         {
-            return SqlHelper.Fill(dataLibrary, Required(sql.GetData, "GetData"), filterBy, "Table");
+            // Named as the selector saves it, so that a caller can put it in a DataSet and save it.
+            string name = sql.Saves != null ? sql.Saves[0].Name : "Table";
+            return SqlHelper.Fill(dataLibrary, Required(sql.GetData, "GetData"), filterBy, name);
         }
 
         public DataSet GetDetailData(object filterBy)

@@ -67,6 +67,23 @@ namespace Bralerio.AppServices.Tests
         }
 
         /// <summary>
+        /// Inserts one row given as column, value pairs; returns its first column (the key).
+        /// </summary>
+        public static int Insert(string table, params object[] columnValues)
+        {
+            string[] columns = new string[columnValues.Length / 2];
+            object[] values = new object[columns.Length];
+            for (int i = 0; i < columns.Length; i++)
+            {
+                columns[i] = (string)columnValues[2 * i];
+                values[i] = columnValues[2 * i + 1];
+            }
+            string placeholders = string.Join(", ", Array.ConvertAll(columns, c => "@p" + Array.IndexOf(columns, c)));
+            return Convert.ToInt32(Execute("INSERT INTO " + table + " (" + string.Join(", ", columns) + ") VALUES ("
+                + placeholders + ") RETURNING *", values));
+        }
+
+        /// <summary>
         /// A new fund of a new AMC; returns the fund's id.
         /// </summary>
         public static int Fund(string name)
