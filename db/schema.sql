@@ -60,6 +60,7 @@ CREATE TABLE folio (
     investorname text,
     salechanid int REFERENCES salechannel,
     iscorp boolean NOT NULL DEFAULT false,
+    grouid int,
     email text
 );
 
@@ -73,13 +74,14 @@ CREATE TABLE trantype (
 INSERT INTO trantype (trantypeid, trantypename, isinward) VALUES
     (1, 'Purchase', true),
     (2, 'Redemption', false),
-    (3, 'Dividend Payout', false),
-    (4, 'Dividend Reinvestment', true),
-    (5, 'Switch In', true),
-    (6, 'Switch Out', false),
-    (7, 'SIP', true),
-    (8, 'STP In', true),
-    (9, 'STP Out', false);
+    (3, 'Switch In', true),
+    (4, 'Dividend Payout', true),
+    (5, 'Switch Out', false),
+    (6, 'SIP', true),
+    (7, 'STP In', true),
+    (8, 'STP Out', false),
+    (11, 'Dividend Growth', true),
+    (15, 'Dividend Sweep', true);
 
 CREATE TABLE mftransaction (
     tranid serial PRIMARY KEY,
@@ -93,7 +95,11 @@ CREATE TABLE mftransaction (
     salechanid int,
     tranloadamou numeric DEFAULT 0,
     brokfrom int,
-    brokfromid int
+    brokfromid int,
+    diviopti smallint,
+    sweefundid int,
+    nettnav numeric,
+    remarks text
 );
 
 -- Brokerage rates: upfront (istrail false, slabs by amount) and trail (slabs by holding days).
@@ -176,4 +182,34 @@ CREATE TABLE clientnominee (
     nominame text NOT NULL,
     relation text,
     percentage numeric
+);
+
+-- A dividend declared by a fund: per-unit amounts (Amount when no individual or corporate rate)
+-- and the ex-dividend NAV and date once known.
+CREATE TABLE dividend (
+    diviid serial PRIMARY KEY,
+    fundid int NOT NULL REFERENCES fund,
+    recorddate timestamp NOT NULL,
+    amount numeric NOT NULL DEFAULT 0,
+    indidiviamount numeric,
+    corpdiviamount numeric,
+    exdivnav numeric,
+    exdivnavdate timestamp
+);
+
+-- Securities transaction tax rates by kind (1 = dividend) from their effective date.
+CREATE TABLE stt (
+    sttid serial PRIMARY KEY,
+    stttype int NOT NULL,
+    effedate timestamp NOT NULL,
+    sttrate numeric NOT NULL
+);
+
+CREATE TABLE profitlosssetting (
+    plsetid serial PRIMARY KEY,
+    grouid int,
+    fundid int,
+    foliid int,
+    profitperc numeric,
+    lossperc numeric
 );

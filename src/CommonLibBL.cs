@@ -21,34 +21,79 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             dataLibrary = dataLib;
         }
 
+        /// <summary>
+        /// Every holiday: HoliDate, and FundID (empty for a holiday of all funds).
+        /// </summary>
         public DataTable GetHoliday()
         {
-            throw new NotImplementedException();
+            return Process(new DBParameters(), "GetHoliday");
         }
 
+        /// <summary>
+        /// The fund's first NAV row (NAV, NAVDate) on or after the date.
+        /// </summary>
         public DataTable GetNextDayNAV(int fundId, DateTime navDate)
         {
-            throw new NotImplementedException();
+            return Process(Parameters("FundID", fundId, "NAVDate", navDate), "GetNextDayNAV");
         }
 
+        /// <summary>
+        /// The fund's NAV on the day the given days before the date, or the latest before it; 0
+        /// when there is none.
+        /// </summary>
         public double GetNAV(int fundId, DateTime navDate, int days)
         {
-            throw new NotImplementedException();
+            DataTable nav = Process(Parameters("FundID", fundId, "NAVDate", navDate, "Days", days), "GetNAV");
+            return nav.Rows.Count > 0 ? Convert.ToDouble(nav.Rows[0]["NAV"]) : 0;
         }
 
+        /// <summary>
+        /// The STT rate of the kind (1 = dividend) in force on the date; the current rate when none
+        /// is set.
+        /// </summary>
         public decimal GetSTT(int sttType, DateTime transactionDate, decimal currentSTT)
         {
-            throw new NotImplementedException();
+            DataTable stt = Process(Parameters("STTType", sttType, "TranDate", transactionDate), "GetSTT");
+            return stt.Rows.Count > 0 ? Convert.ToDecimal(stt.Rows[0]["STTRate"]) : currentSTT;
         }
 
+        /// <summary>
+        /// The folio's inward lots in the fund up to the date with the units still held: the
+        /// outward units up to the date take the oldest lots first. Units and Amount of a lot are
+        /// what remains of it; used-up lots are left out. The lots come from the folio's own
+        /// transactions, so the closing balance and fund category are not needed to find them.
+        /// </summary>
         public DataTable CalculateFIFO(int foliId, int fundId, DateTime transactionDate, decimal cbUnits, int fundCateId)
         {
-            throw new NotImplementedException();
+            DataSet lots = Lots(foliId, fundId, transactionDate);
+            DataTable inward = lots.Tables["InwardLots"];
+            decimal outward = Convert.ToDecimal(lots.Tables["OutwardUnits"].Rows[0]["Units"]);
+            foreach (DataRow lot in inward.Rows)
+            {
+                decimal units = Convert.ToDecimal(lot["Units"]);
+                decimal used = Math.Min(units, outward);
+                outward -= used;
+                if (units - used <= 0)
+                {
+                    lot.Delete();
+                    continue;
+                }
+                lot["Amount"] = Convert.ToDecimal(lot["Amount"]) * (units - used) / units;
+                lot["Units"] = units - used;
+            }
+            inward.AcceptChanges();
+            return inward;
         }
 
+        /// <summary>
+        /// The average cost per unit of the units held on the date: what the held FIFO lots cost
+        /// over their units; 0 when none are held.
+        /// </summary>
         public decimal GetAVGCost(int foliId, int fundId, DateTime transactionDate)
         {
-            throw new NotImplementedException();
+            DataTable held = CalculateFIFO(foliId, fundId, transactionDate, 0, 0);
+            decimal units = Convert.ToDecimal(DBLibrary.IsNull(held.Compute("SUM(Units)", ""), typeof(decimal)));
+            return units != 0 ? Convert.ToDecimal(held.Compute("SUM(Amount)", "")) / units : 0;
         }
 
         /// <summary>
@@ -58,14 +103,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         public DBParameters GetBrokerageOffered(DateTime tranDate, int fundId, int tranTypeId, decimal investedAmount,
             decimal units, int brokFrom, int brokFromId, int foliId)
         {
-            DBParameters parameters = new DBParameters();
-            parameters.Add(new DBParameter("TranDate", tranDate));
-            parameters.Add(new DBParameter("FundID", fundId));
-            parameters.Add(new DBParameter("TranTypeID", tranTypeId));
-            parameters.Add(new DBParameter("Amount", investedAmount));
-            parameters.Add(new DBParameter("BrokFrom", brokFrom));
-            parameters.Add(new DBParameter("BrokFromID", brokFromId));
-            DataTable rate = Process(parameters, "GetBrokerageOffered");
+            DataTable rate = Process(Parameters("TranDate", tranDate, "FundID", fundId, "TranTypeID", tranTypeId,
+                "Amount", investedAmount, "BrokFrom", brokFrom, "BrokFromID", brokFromId), "GetBrokerageOffered");
             DBParameters offered = new DBParameters();
             offered.Add(new DBParameter("BrokerageRate", rate.Rows.Count > 0 ? rate.Rows[0]["BrokerageRate"] : 0));
             offered.Add(new DBParameter("CalculateOn", rate.Rows.Count > 0 ? DBLibrary.IsNull(rate.Rows[0]["CalculateOn"], typeof(short), 0) : 0));
@@ -84,11 +123,29 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             throw new NotImplementedException();
         }
 
+        private DataSet Lots(int foliId, int fundId, DateTime transactionDate)
+        {
+            return CreateDALInstance().ProcessData(Parameters("FoliID", foliId, "FundID", fundId, "TranDate", transactionDate), "GetInwardLots");
+        }
+
         private DataTable Process(DBParameters parameters, string name)
         {
-            IMFMiscellaneousDALExtended dal = new MFMiscellaneousDALFactory(dataLibrary)
-                .GetMFMiscellaneousDALExtended(MFMiscellaneous.CommonLib);
-            return dal.ProcessData(parameters, name).Tables[0];
+            return CreateDALInstance().ProcessData(parameters, name).Tables[0];
+        }
+
+        private IMFMiscellaneousDALExtended CreateDALInstance()
+        {
+            return new MFMiscellaneousDALFactory(dataLibrary).GetMFMiscellaneousDALExtended(MFMiscellaneous.CommonLib);
+        }
+
+        private static DBParameters Parameters(params object[] nameValues)
+        {
+            DBParameters parameters = new DBParameters();
+            for (int i = 0; i < nameValues.Length; i += 2)
+            {
+                parameters.Add(new DBParameter((string)nameValues[i], nameValues[i + 1]));
+            }
+            return parameters;
         }
     }
 }

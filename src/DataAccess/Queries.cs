@@ -86,6 +86,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         {
             AddMasters();
             AddBrokerage();
+            AddDividend();
         }
     }
 }
