@@ -14,7 +14,9 @@ CREATE TABLE fund (
     amcid int REFERENCES amc,
     fundname text NOT NULL,
     fundcateid int,
-    fundclasid int
+    fundclasid int,
+    minamount numeric,
+    isactive boolean NOT NULL DEFAULT true
 );
 
 CREATE TABLE holiday (
@@ -99,7 +101,10 @@ CREATE TABLE mftransaction (
     diviopti smallint,
     sweefundid int,
     nettnav numeric,
-    remarks text
+    remarks text,
+    sipid int,
+    stpid int,
+    duedate timestamp
 );
 
 -- Brokerage rates: upfront (istrail false, slabs by amount) and trail (slabs by holding days).
@@ -212,4 +217,81 @@ CREATE TABLE profitlosssetting (
     foliid int,
     profitperc numeric,
     lossperc numeric
+);
+
+-- Systematic plans: an instalment of the amount falls due on instday of every month from
+-- startdate to enddate (open-ended when empty). A transfer plan moves it from one fund to another.
+CREATE TABLE sipmaster (
+    sipid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    fundid int NOT NULL,
+    amount numeric NOT NULL,
+    instday int NOT NULL,
+    startdate timestamp NOT NULL,
+    enddate timestamp
+);
+
+CREATE TABLE stpmaster (
+    stpid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    fromfundid int NOT NULL,
+    tofundid int NOT NULL,
+    amount numeric NOT NULL,
+    instday int NOT NULL,
+    startdate timestamp NOT NULL,
+    enddate timestamp
+);
+
+CREATE TABLE reversal (
+    reveid serial PRIMARY KEY,
+    tranid int NOT NULL REFERENCES mftransaction,
+    revedate timestamp NOT NULL,
+    reason text
+);
+
+CREATE TABLE autotranpendinglog (
+    logid serial PRIMARY KEY,
+    sipid int,
+    stpid int,
+    foliid int,
+    fundid int,
+    duedate timestamp,
+    reason text,
+    resolved boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE pendingimportlog (
+    logid serial PRIMARY KEY,
+    impotype text,
+    filename text,
+    recordtext text,
+    reason text,
+    logdate timestamp,
+    resolved boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE importlog (
+    impologid serial PRIMARY KEY,
+    impotype text NOT NULL,
+    dbname text NOT NULL,
+    filename text,
+    impodate timestamp,
+    records int,
+    status text
+);
+
+CREATE TABLE foliokyc (
+    kycid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    pan text,
+    kycstatus text,
+    kycdate timestamp
+);
+
+CREATE TABLE foliogoal (
+    foligoalid serial PRIMARY KEY,
+    foliid int NOT NULL,
+    goalname text NOT NULL,
+    targetamount numeric,
+    targetdate timestamp
 );

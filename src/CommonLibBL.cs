@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Bralerio.Shared;
 using Bralerio.Shared.DataAccess;
 using Bralerio.Shared.VMGold.MF;
@@ -111,16 +112,98 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             return offered;
         }
 
+        /// <summary>
+        /// The SIP transactions due in the period, in a table named TransactionDetailData.
+        /// </summary>
         public DataTable GetSIPTranscations(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
             ProgressTask progressTask, bool showTranscAndMaster)
         {
-            throw new NotImplementedException();
+            return Instalments(masterType, masterData, fromDate, endDate, progressTask);
         }
 
+        /// <summary>
+        /// The STP transactions due in the period (out of the source fund, into the target fund),
+        /// as the table TransactionDetailData of the returned set.
+        /// </summary>
         public DataSet GetSTPTranscations(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
             ProgressTask progressTask, bool showTranscAndMaster)
         {
-            throw new NotImplementedException();
+            DataSet result = new DataSet();
+            result.Tables.Add(Instalments(masterType, masterData, fromDate, endDate, progressTask));
+            return result;
+        }
+
+        /// <summary>
+        /// One transaction row per instalment of each master row due in the period (on its
+        /// InstDay, or the month's last day when shorter), moved past holidays and weekends, with
+        /// units from that day's NAV (left empty when that day has none). Instalments already
+        /// posted are left out. The progress counts the master rows done. The rows are accepted,
+        /// to be inserted whole.
+        /// </summary>
+        private DataTable Instalments(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
+            ProgressTask progressTask)
+        {
+            string key = masterType == MFDEMasters.SIP ? "SIPID" : "STPID";
+            DataTable holidays = GetHoliday();
+            NextExecutionDate nextExecutionDate = new NextExecutionDate(dataLibrary);
+            DataTable transactions = new DataTable("TransactionDetailData");
+            transactions.Columns.Add(key, typeof(int));
+            transactions.Columns.Add("FoliID", typeof(int));
+            transactions.Columns.Add("FundID", typeof(int));
+            transactions.Columns.Add("TranTypeID", typeof(int));
+            transactions.Columns.Add("DueDate", typeof(DateTime));
+            transactions.Columns.Add("TranDate", typeof(DateTime));
+            transactions.Columns.Add("Amount", typeof(decimal));
+            transactions.Columns.Add("NAV", typeof(decimal));
+            transactions.Columns.Add("Units", typeof(decimal));
+            if (progressTask != null)
+            {
+                progressTask.Total = masterData.Rows.Count;
+                progressTask.Done = 0;
+            }
+            foreach (DataRow master in masterData.Rows)
+            {
+                DataTable posted = Process(Parameters(key, master[key]), "GetPostedInstalments");
+                DateTime month = new DateTime(fromDate.Year, fromDate.Month, 1);
+                for (; month <= endDate; month = month.AddMonths(1))
+                {
+                    int day = Math.Min(Convert.ToInt32(master["InstDay"]), DateTime.DaysInMonth(month.Year, month.Month));
+                    DateTime dueDate = month.AddDays(day - 1);
+                    if (dueDate < fromDate || dueDate > endDate || dueDate < Convert.ToDateTime(master["StartDate"])
+                        || (master["EndDate"] != DBNull.Value && dueDate > Convert.ToDateTime(master["EndDate"]))
+                        || posted.Rows.Cast<DataRow>().Any(row => Convert.ToDateTime(row["DueDate"]) == dueDate))
+                    {
+                        continue;
+                    }
+                    if (masterType == MFDEMasters.SIP)
+                    {
+                        AddInstalment(transactions, master, key, Convert.ToInt32(master["FundID"]), 6, dueDate, holidays, nextExecutionDate);
+                    }
+                    else
+                    {
+                        AddInstalment(transactions, master, key, Convert.ToInt32(master["FromFundID"]), 8, dueDate, holidays, nextExecutionDate);
+                        AddInstalment(transactions, master, key, Convert.ToInt32(master["ToFundID"]), 7, dueDate, holidays, nextExecutionDate);
+                    }
+                }
+                if (progressTask != null)
+                {
+                    progressTask.Done++;
+                }
+            }
+            transactions.AcceptChanges();
+            return transactions;
+        }
+
+        private void AddInstalment(DataTable transactions, DataRow master, string key, int fundId, int tranTypeId, DateTime dueDate,
+            DataTable holidays, NextExecutionDate nextExecutionDate)
+        {
+            DateTime tranDate = nextExecutionDate.CheckDate(dueDate, fundId, holidays, true);
+            decimal amount = Convert.ToDecimal(master["Amount"]);
+            DataTable nav = GetNextDayNAV(fundId, tranDate);
+            bool priced = nav.Rows.Count > 0 && Convert.ToDateTime(nav.Rows[0]["NAVDate"]) == tranDate;
+            transactions.Rows.Add(master[key], master["FoliID"], fundId, tranTypeId, dueDate, tranDate, amount,
+                priced ? nav.Rows[0]["NAV"] : DBNull.Value,
+                priced ? (object)Math.Round(amount / Convert.ToDecimal(nav.Rows[0]["NAV"]), 3) : DBNull.Value);
         }
 
         private DataSet Lots(int foliId, int fundId, DateTime transactionDate)

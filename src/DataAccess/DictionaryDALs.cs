@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using Bralerio.AppServices.DataAccess.IDAL.VMGold.MF;
@@ -15,9 +14,16 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             dataLibrary = dataLib;
         }
 
+        /// <summary>
+        /// The import log rows of that import type and database, newest first; an empty value
+        /// matches all.
+        /// </summary>
         public DataTable GetImportLogData(string impoType, string dbName)
         {
-            throw new NotImplementedException();
+            return SqlHelper.Fill(dataLibrary,
+                @"SELECT * FROM importlog WHERE (NULLIF(@ImpoType::text, '') IS NULL OR impotype = @ImpoType::text)
+                  AND (NULLIF(@DBName::text, '') IS NULL OR dbname = @DBName::text) ORDER BY impodate DESC, impologid DESC",
+                new Dictionary<string, object> { ["ImpoType"] = impoType, ["DBName"] = dbName }, "ImportLogData");
         }
     }
 
@@ -32,7 +38,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         public bool SaveRequest(DataTable requestData)
         {
-            throw new NotImplementedException();
+            throw new System.NotImplementedException();
         }
     }
 }

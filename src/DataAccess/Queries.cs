@@ -87,6 +87,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             AddMasters();
             AddBrokerage();
             AddDividend();
+            AddTransactions();
         }
     }
 }
