@@ -16,7 +16,8 @@ CREATE TABLE fund (
     fundcateid int,
     fundclasid int,
     minamount numeric,
-    isactive boolean NOT NULL DEFAULT true
+    isactive boolean NOT NULL DEFAULT true,
+    benchid int
 );
 
 CREATE TABLE holiday (
@@ -294,4 +295,142 @@ CREATE TABLE foliogoal (
     goalname text NOT NULL,
     targetamount numeric,
     targetdate timestamp
+);
+
+CREATE TABLE benchmark (
+    benchid serial PRIMARY KEY,
+    benchname text NOT NULL
+);
+
+CREATE TABLE benchmarkvalue (
+    benchid int NOT NULL REFERENCES benchmark,
+    valuedate timestamp NOT NULL,
+    value numeric NOT NULL,
+    PRIMARY KEY (benchid, valuedate)
+);
+
+-- A fund's stored return in percent over the months before perfdate.
+CREATE TABLE fundperformance (
+    fundid int NOT NULL,
+    perfdate timestamp NOT NULL,
+    months int NOT NULL,
+    returnperc numeric,
+    PRIMARY KEY (fundid, perfdate, months)
+);
+
+CREATE TABLE insurer (
+    insuid serial PRIMARY KEY,
+    insuname text NOT NULL
+);
+
+-- An insurance product with its features, benefits, terms, boundary conditions and other
+-- charges; premium modes in modeallo: Y, H, Q, M, S.
+CREATE TABLE product (
+    prodid serial PRIMARY KEY,
+    prodcode text NOT NULL,
+    prodname text NOT NULL,
+    insuid int REFERENCES insurer,
+    stardate timestamp,
+    effedate timestamp,
+    brocname text,
+    ishealthplan boolean NOT NULL DEFAULT false,
+    isulipplan boolean NOT NULL DEFAULT false,
+    plantype text,
+    hospitalcash text,
+    roomrent text,
+    deathbenefit text,
+    maturitybenefit text,
+    freelookperiod text,
+    graceperiod text,
+    miniage int,
+    maxiage int,
+    minimatuage int,
+    maximatuage int,
+    vestage int,
+    minisum numeric,
+    maxisum numeric,
+    miniterm int,
+    maxiterm int,
+    minippt int,
+    maxippt int,
+    miniprem numeric,
+    maxiprem numeric,
+    modeallo text,
+    medirequ text,
+    guarchar text,
+    surrchar text,
+    miscchar text
+);
+
+CREATE TABLE rider (
+    rideid serial PRIMARY KEY,
+    prodid int NOT NULL REFERENCES product,
+    ridename text NOT NULL
+);
+
+CREATE TABLE fundmanagementcharge (
+    fmcid serial PRIMARY KEY,
+    prodid int NOT NULL REFERENCES product,
+    fundshorname text NOT NULL,
+    charges numeric
+);
+
+-- unit: P percent, R rupees.
+CREATE TABLE premiumallocationcharge (
+    pacid serial PRIMARY KEY,
+    prodid int NOT NULL REFERENCES product,
+    termfrom int,
+    termto int,
+    pptfrom int,
+    pptto int,
+    premfrom bigint,
+    premto bigint,
+    paymmode text,
+    poliyearfrom int,
+    poliyearto int,
+    allochar numeric,
+    unit text
+);
+
+-- Units: P percent, R rupees, L lakh rupees; incrmode: P policy, F financial, C calendar year.
+CREATE TABLE policyadmincharge (
+    padcid serial PRIMARY KEY,
+    prodid int NOT NULL REFERENCES product,
+    termfrom int,
+    termto int,
+    pptfrom int,
+    pptto int,
+    sumfrom bigint,
+    sumto bigint,
+    premfrom bigint,
+    premto bigint,
+    initcharfrommont int,
+    initchartomont int,
+    paymmode text,
+    initchar numeric,
+    initcharunit text,
+    incrrate numeric,
+    incrunit text,
+    incrmode text,
+    notexceto bigint
+);
+
+CREATE TABLE policy (
+    poliid serial PRIMARY KEY,
+    polinumb text NOT NULL,
+    prodid int REFERENCES product,
+    custname text,
+    suminsured numeric,
+    premium numeric,
+    paymmode text,
+    commdate timestamp,
+    fupdate timestamp
+);
+
+CREATE TABLE premiumschedule (
+    schedid serial PRIMARY KEY,
+    poliid int NOT NULL REFERENCES policy,
+    duedate timestamp NOT NULL,
+    premium numeric NOT NULL,
+    paid boolean NOT NULL DEFAULT false
 );

@@ -88,6 +88,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             AddBrokerage();
             AddDividend();
             AddTransactions();
+            AddInsurance();
         }
     }
 }
