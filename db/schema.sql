@@ -434,3 +434,100 @@ CREATE TABLE premiumschedule (
     premium numeric NOT NULL,
     paid boolean NOT NULL DEFAULT false
 );
+
+CREATE TABLE branch (
+    branid serial PRIMARY KEY,
+    branname text NOT NULL
+);
+
+CREATE TABLE servremark (
+    remaid serial PRIMARY KEY,
+    remark text NOT NULL
+);
+
+-- A service request; refcode is numbered per branch and request type.
+CREATE TABLE servicerequest (
+    servrequid serial PRIMARY KEY,
+    refcode text,
+    branch text,
+    requtype text,
+    status text,
+    custname text,
+    foliid int,
+    rmid int,
+    requdate timestamp,
+    duedate timestamp,
+    closdate timestamp,
+    docupending boolean NOT NULL DEFAULT false,
+    remarks text
+);
+
+-- Request types with their turnaround (SLA) in days, and the documents each SLA asks for.
+CREATE TABLE requesttype (
+    requtypeid serial PRIMARY KEY,
+    requtypename text NOT NULL,
+    servrequslaid text,
+    sladays int
+);
+
+CREATE TABLE servrequdoc (
+    docuid serial PRIMARY KEY,
+    servrequslaid text NOT NULL,
+    docuname text NOT NULL,
+    mandatory boolean NOT NULL DEFAULT true
+);
+
+CREATE TABLE inwardregister (
+    inwaid serial PRIMARY KEY,
+    inwadate timestamp,
+    branch text,
+    sendertype text,
+    sendername text,
+    subject text
+);
+
+CREATE TABLE outwardregister (
+    outwid serial PRIMARY KEY,
+    outwdate timestamp,
+    branch text,
+    recetype text,
+    recename text,
+    subject text
+);
+
+-- A customer's holding of an asset class (MF, Insurance, Equity …) as shown on the active list.
+CREATE TABLE activecustomer (
+    actcustid serial PRIMARY KEY,
+    membid text NOT NULL,
+    custtype text,
+    custname text,
+    branch text,
+    rmid int,
+    assetclass text,
+    email text,
+    phone text
+);
+
+-- A relationship manager's activity with a customer; status 0 is open.
+CREATE TABLE relactivity (
+    relactid serial PRIMARY KEY,
+    rmid int,
+    custname text,
+    activity text,
+    actidate timestamp,
+    status int NOT NULL DEFAULT 0,
+    remarks text
+);
+
+-- A transaction application; appcode is numbered per branch and application type.
+CREATE TABLE tranapplication (
+    appid serial PRIMARY KEY,
+    appcode text,
+    branch text,
+    apptype text,
+    foliid int,
+    fundid int,
+    amount numeric,
+    appdate timestamp,
+    status text
+);

@@ -99,16 +99,27 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         }
 
         /// <summary>
-        /// The columns of a database table and which of them form its primary key.
+        /// A column of a database table: its name, its type and whether it is part of the
+        /// primary key.
         /// </summary>
-        private static List<KeyValuePair<string, bool>> Columns(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable)
+        internal class Column
         {
-            const string sql = @"SELECT a.attname, COALESCE(a.attnum = ANY(i.indkey), false)
+            internal string Name;
+            internal string Type;
+            internal bool IsKey;
+        }
+
+        /// <summary>
+        /// The columns of a database table, in order.
+        /// </summary>
+        internal static List<Column> Columns(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable)
+        {
+            const string sql = @"SELECT a.attname, format_type(a.atttypid, a.atttypmod), COALESCE(a.attnum = ANY(i.indkey), false)
                 FROM pg_attribute a
                 LEFT JOIN pg_index i ON i.indrelid = a.attrelid AND i.indisprimary
                 WHERE a.attrelid = @Table::regclass AND a.attnum > 0 AND NOT a.attisdropped
                 ORDER BY a.attnum";
-            List<KeyValuePair<string, bool>> columns = new List<KeyValuePair<string, bool>>();
+            List<Column> columns = new List<Column>();
             using (NpgsqlCommand command = new NpgsqlCommand(sql, connection, transaction))
             {
                 command.Parameters.AddWithValue("Table", dbTable);
@@ -116,7 +127,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 {
                     while (reader.Read())
                     {
-                        columns.Add(new KeyValuePair<string, bool>(reader.GetString(0), reader.GetBoolean(1)));
+                        columns.Add(new Column { Name = reader.GetString(0), Type = reader.GetString(1), IsKey = reader.GetBoolean(2) });
                     }
                 }
             }
@@ -130,99 +141,84 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// </summary>
         internal static int Save(NpgsqlConnection connection, NpgsqlTransaction transaction, DataTable table, string dbTable, bool insertAll)
         {
-            List<KeyValuePair<string, bool>> dbColumns = Columns(connection, transaction, dbTable);
-            List<string> shared = new List<string>();
-            List<string> keys = new List<string>();
-            foreach (KeyValuePair<string, bool> column in dbColumns)
-            {
-                if (table.Columns.Contains(column.Key))
-                {
-                    shared.Add(column.Key);
-                    if (column.Value)
-                    {
-                        keys.Add(column.Key);
-                    }
-                }
-            }
+            List<Column> shared = Columns(connection, transaction, dbTable).FindAll(c => table.Columns.Contains(c.Name));
+            List<Column> keys = shared.FindAll(c => c.IsKey);
             int written = 0;
             foreach (DataRow row in table.Rows)
             {
                 DataRowState state = insertAll && row.RowState != DataRowState.Deleted ? DataRowState.Added : row.RowState;
                 if (state == DataRowState.Added)
                 {
-                    written += Insert(connection, transaction, row, dbTable, shared);
+                    Insert(connection, transaction, dbTable, shared.ConvertAll(c => Value(c, row[c.Name])), null);
+                    written++;
                 }
                 else if (state == DataRowState.Modified && keys.Count > 0)
                 {
-                    written += Update(connection, transaction, row, dbTable, shared, keys);
+                    written += Update(connection, transaction, dbTable, shared.ConvertAll(c => Value(c, row[c.Name])),
+                        keys.ConvertAll(c => Value(c, row[c.Name, DataRowVersion.Original])));
                 }
                 else if (state == DataRowState.Deleted && keys.Count > 0)
                 {
-                    written += Delete(connection, transaction, row, dbTable, keys);
+                    written += Delete(connection, transaction, dbTable, keys.ConvertAll(c => Value(c, row[c.Name, DataRowVersion.Original])));
                 }
             }
             return written;
         }
 
-        private static int Insert(NpgsqlConnection connection, NpgsqlTransaction transaction, DataRow row, string dbTable, List<string> columns)
+        internal static KeyValuePair<Column, object> Value(Column column, object value)
         {
-            List<string> names = new List<string>();
+            return new KeyValuePair<Column, object>(column, value);
+        }
+
+        private static string Add(NpgsqlCommand command, KeyValuePair<Column, object> value)
+        {
+            string name = "p" + command.Parameters.Count;
+            command.Parameters.Add(new NpgsqlParameter(name, value.Value ?? DBNull.Value));
+            return "CAST(@" + name + " AS " + value.Key.Type + ")";
+        }
+
+        /// <summary>
+        /// Inserts the non-empty values; returns the new row's key column when one is named.
+        /// </summary>
+        internal static object Insert(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable,
+            List<KeyValuePair<Column, object>> values, string returning)
+        {
+            values = values.FindAll(v => v.Value != null && v.Value != DBNull.Value);
             using (NpgsqlCommand command = new NpgsqlCommand("", connection, transaction))
             {
-                foreach (string column in columns)
-                {
-                    if (row[column] == DBNull.Value)
-                    {
-                        continue;
-                    }
-                    names.Add(column);
-                    command.Parameters.Add(new NpgsqlParameter("p" + names.Count, row[column]));
-                }
-                List<string> placeholders = names.ConvertAll(n => "@p" + (names.IndexOf(n) + 1));
-                command.CommandText = names.Count == 0
+                List<string> placeholders = values.ConvertAll(v => Add(command, v));
+                command.CommandText = (values.Count == 0
                     ? "INSERT INTO " + dbTable + " DEFAULT VALUES"
-                    : "INSERT INTO " + dbTable + " (" + string.Join(", ", names) + ") VALUES (" + string.Join(", ", placeholders) + ")";
+                    : "INSERT INTO " + dbTable + " (" + string.Join(", ", values.ConvertAll(v => v.Key.Name)) + ") VALUES ("
+                      + string.Join(", ", placeholders) + ")") + (returning != null ? " RETURNING " + returning : "");
+                return command.ExecuteScalar();
+            }
+        }
+
+        internal static int Update(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable,
+            List<KeyValuePair<Column, object>> values, List<KeyValuePair<Column, object>> keys)
+        {
+            using (NpgsqlCommand command = new NpgsqlCommand("", connection, transaction))
+            {
+                List<string> sets = values.ConvertAll(v => v.Key.Name + " = " + Add(command, v));
+                command.CommandText = "UPDATE " + dbTable + " SET " + string.Join(", ", sets) + " WHERE " + Where(command, keys);
                 return command.ExecuteNonQuery();
             }
         }
 
-        private static int Update(NpgsqlConnection connection, NpgsqlTransaction transaction, DataRow row, string dbTable, List<string> columns, List<string> keys)
+        internal static int Delete(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable,
+            List<KeyValuePair<Column, object>> keys)
         {
-            List<string> sets = new List<string>();
-            List<string> where = new List<string>();
             using (NpgsqlCommand command = new NpgsqlCommand("", connection, transaction))
             {
-                int n = 0;
-                foreach (string column in columns)
-                {
-                    n++;
-                    command.Parameters.Add(new NpgsqlParameter("p" + n, row[column]));
-                    sets.Add(column + " = @p" + n);
-                }
-                foreach (string key in keys)
-                {
-                    n++;
-                    command.Parameters.Add(new NpgsqlParameter("p" + n, row[key, DataRowVersion.Original]));
-                    where.Add(key + " = @p" + n);
-                }
-                command.CommandText = "UPDATE " + dbTable + " SET " + string.Join(", ", sets) + " WHERE " + string.Join(" AND ", where);
+                command.CommandText = "DELETE FROM " + dbTable + " WHERE " + Where(command, keys);
                 return command.ExecuteNonQuery();
             }
         }
 
-        private static int Delete(NpgsqlConnection connection, NpgsqlTransaction transaction, DataRow row, string dbTable, List<string> keys)
+        private static string Where(NpgsqlCommand command, List<KeyValuePair<Column, object>> keys)
         {
-            List<string> where = new List<string>();
-            using (NpgsqlCommand command = new NpgsqlCommand("", connection, transaction))
-            {
-                foreach (string key in keys)
-                {
-                    command.Parameters.Add(new NpgsqlParameter("p" + (where.Count + 1), row[key, DataRowVersion.Original]));
-                    where.Add(key + " = @p" + (where.Count + 1));
-                }
-                command.CommandText = "DELETE FROM " + dbTable + " WHERE " + string.Join(" AND ", where);
-                return command.ExecuteNonQuery();
-            }
+            return string.Join(" AND ", keys.ConvertAll(k => k.Key.Name + " = " + Add(command, k)));
         }
     }
 }

@@ -26,19 +26,4 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 new Dictionary<string, object> { ["ImpoType"] = impoType, ["DBName"] = dbName }, "ImportLogData");
         }
     }
-
-    public class ServiceRequestDAL : IServiceRequestDAL
-    {
-        private readonly DataLib dataLibrary;
-
-        public ServiceRequestDAL(DataLib dataLib)
-        {
-            dataLibrary = dataLib;
-        }
-
-        public bool SaveRequest(DataTable requestData)
-        {
-            throw new System.NotImplementedException();
-        }
-    }
 }
