@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using Bralerio.AppServices.DataAccess.IDAL.VMGold.MF;
 using Bralerio.Shared;
@@ -60,7 +61,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         public bool SaveData(DataSet detailData)
         {
-            var tables = new System.Collections.Generic.List<Tuple<DataTable, SaveSpec>>();
+            var tables = new List<Tuple<DataTable, SaveSpec>>();
             foreach (SaveSpec spec in Required(sql.Saves, "SaveData"))
             {
                 if (detailData.Tables.Contains(spec.Name))
@@ -71,7 +72,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             return Save(tables);
         }
 
-        private bool Save(System.Collections.Generic.IEnumerable<Tuple<DataTable, SaveSpec>> tables)
+        private bool Save(IEnumerable<Tuple<DataTable, SaveSpec>> tables)
         {
             using (NpgsqlConnection connection = dataLibrary.OpenConnection())
             using (NpgsqlTransaction transaction = connection.BeginTransaction())

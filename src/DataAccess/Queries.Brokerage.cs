@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 {
     /// <summary>
@@ -89,7 +91,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                               WHERE t.trandate <= @ToDate::timestamp GROUP BY t.foliid, t.fundid) h
                         JOIN folio f ON f.foliid = h.foliid JOIN fund fu ON fu.fundid = h.fundid JOIN amc a ON a.amcid = fu.amcid
                         JOIN salechannel s ON s.salechanid = f.salechanid ORDER BY f.foliid, fu.fundid")),
-                Process = new System.Collections.Generic.Dictionary<string, NamedSql[]>
+                Process = new Dictionary<string, NamedSql[]>
                 {
                     ["GetCommissionRate"] = Tables(T("CommissionRate",
                         @"SELECT brokrate AS ""BrokRate"" FROM brokeragerate
@@ -166,19 +168,6 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 GetData = @"SELECT * FROM clientnominee WHERE @FoliID::int IS NULL OR foliid = @FoliID::int ORDER BY nomiid",
                 Saves = Saves(S("ClientNomineeData", "clientnominee"))
-            });
-            Add("MF.CommonLib", new SelectorSql
-            {
-                Process = new System.Collections.Generic.Dictionary<string, NamedSql[]>
-                {
-                    ["GetBrokerageOffered"] = Tables(T("BrokerageOffered",
-                        @"SELECT brokrate AS ""BrokerageRate"", calcon AS ""CalculateOn"" FROM brokeragerate
-                          WHERE NOT istrail AND fundid = @FundID::int AND (trantypeid IS NULL OR trantypeid = @TranTypeID::int)
-                          AND (brokfrom IS NULL OR brokfrom = @BrokFrom::int) AND (brokfromid IS NULL OR brokfromid = @BrokFromID::int)
-                          AND @Amount::numeric BETWEEN COALESCE(minamount, 0) AND COALESCE(maxamount, @Amount::numeric)
-                          AND effedate <= @TranDate::timestamp
-                          ORDER BY effedate DESC, brokfromid NULLS LAST, brokfrom NULLS LAST, trantypeid NULLS LAST LIMIT 1"))
-                }
             });
         }
     }

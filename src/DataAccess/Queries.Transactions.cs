@@ -5,10 +5,6 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
     /// </summary>
     internal static partial class Queries
     {
-        private static readonly string Transactions =
-            @"SELECT t.* FROM mftransaction t JOIN fund fu ON fu.fundid = t.fundid
-              WHERE (@FoliID::int IS NULL OR t.foliid = @FoliID::int) AND " + TransactionFilter + " ORDER BY t.trandate, t.tranid";
-
         private const string FolioFilter = "(@FoliID::int IS NULL OR foliid = @FoliID::int)";
 
         /// <summary>
@@ -27,6 +23,10 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         private static void AddTransactions()
         {
+            // Built here, after the static fields of the other parts are set.
+            string transactions =
+                @"SELECT t.* FROM mftransaction t JOIN fund fu ON fu.fundid = t.fundid
+                  WHERE (@FoliID::int IS NULL OR t.foliid = @FoliID::int) AND " + TransactionFilter + " ORDER BY t.trandate, t.tranid";
             Add("MF.TRANSACTIONPOSTINGSIP", new SelectorSql
             {
                 Details = Tables(T("SIPMasterData",
@@ -43,9 +43,6 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                       WHERE startdate <= @EndDate::timestamp AND (enddate IS NULL OR enddate >= @FromDate::timestamp) ORDER BY stpid")),
                 Saves = Saves(S("TransactionDetailData", "mftransaction", true))
             });
-            All["MF.CommonLib"].Process["GetPostedInstalments"] = Tables(T("PostedInstalments",
-                @"SELECT duedate AS ""DueDate"" FROM mftransaction
-                  WHERE (sipid = @SIPID::int OR stpid = @STPID::int) AND duedate IS NOT NULL"));
             Add("MF.SIPBROWSER", new SelectorSql
             {
                 Details = Tables(
@@ -66,18 +63,18 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             });
             Add("MF.TransactionsBrowser", new SelectorSql
             {
-                Details = Tables(T("TransactionData", Transactions)),
+                Details = Tables(T("TransactionData", transactions)),
                 Saves = Saves(S("TransactionData", "mftransaction"))
             });
             Add("MF.TransactionTransfer", new SelectorSql
             {
-                Details = Tables(T("TransactionTransferData", Transactions)),
+                Details = Tables(T("TransactionTransferData", transactions)),
                 Saves = Saves(S("TransactionTransferData", "mftransaction"))
             });
             Add("MF.REVERSALTRANSACTIONS", new SelectorSql
             {
                 Details = Tables(
-                    T("TransactionData", Transactions),
+                    T("TransactionData", transactions),
                     T("ReversalData", @"SELECT r.* FROM reversal r JOIN mftransaction t ON t.tranid = r.tranid
                                         WHERE (@FoliID::int IS NULL OR t.foliid = @FoliID::int) ORDER BY r.reveid")),
                 Saves = Saves(S("ReversalData", "reversal"))

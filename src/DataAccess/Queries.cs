@@ -85,6 +85,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         static Queries()
         {
             AddMasters();
+            AddCommonLib();
             AddBrokerage();
             AddDividend();
             AddTransactions();
