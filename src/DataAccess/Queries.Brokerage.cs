@@ -114,51 +114,21 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 }
             });
 
-            Add("MF.UpfrontBrokerageBatchEdit", new SelectorSql
-            {
-                GetData = UpfrontReceivable,
-                Details = Tables(T("UBBatchEditDetailData", UpfrontReceivable)),
-                Saves = Saves(S("UBBatchEditDetailData", "upfrontreceivable"))
-            });
+            Add("MF.UpfrontBrokerageBatchEdit", Editable(UpfrontReceivable, "UBBatchEditDetailData", "upfrontreceivable"));
             Add("MF.upFrontBrokerageReconcillation", new SelectorSql
             {
                 GetData = UpfrontReceivable,
                 Saves = Saves(S("UBReconcillationData", "upfrontreceivable"))
             });
-            Add("MF.UpfrontPayableBatchEdit", new SelectorSql
-            {
-                GetData = UpfrontPayable,
-                Details = Tables(T("UpfrontPayableData", UpfrontPayable)),
-                Saves = Saves(S("UpfrontPayableData", "upfrontpayable"))
-            });
+            Add("MF.UpfrontPayableBatchEdit", Editable(UpfrontPayable, "UpfrontPayableData", "upfrontpayable"));
             Add("MF.UpfrontPayableBatchDelete", new SelectorSql { GetData = UpfrontPayable, Saves = Saves(S("UpfrontPayableData", "upfrontpayable")) });
-            Add("MF.UpfrontReceivableBatchEdit", new SelectorSql
-            {
-                GetData = UpfrontReceivable,
-                Details = Tables(T("UpfrontReceivableData", UpfrontReceivable)),
-                Saves = Saves(S("UpfrontReceivableData", "upfrontreceivable"))
-            });
+            Add("MF.UpfrontReceivableBatchEdit", Editable(UpfrontReceivable, "UpfrontReceivableData", "upfrontreceivable"));
             Add("MF.UpfrontReceivableBatchDelete", new SelectorSql { GetData = UpfrontReceivable, Saves = Saves(S("UpfrontReceivableData", "upfrontreceivable")) });
-            Add("MF.TRAILPAYABLEBATCHUPDATE", new SelectorSql
-            {
-                GetData = TrailPayable,
-                Details = Tables(T("TrailPayableData", TrailPayable)),
-                Saves = Saves(S("TrailPayableData", "trailpayable"))
-            });
+            Add("MF.TRAILPAYABLEBATCHUPDATE", Editable(TrailPayable, "TrailPayableData", "trailpayable"));
             Add("MF.TRAILPAYABLEBATCHDELETE", new SelectorSql { GetData = TrailPayable, Saves = Saves(S("TrailPayableData", "trailpayable")) });
-            Add("MF.TRAILRECEIVABLEBATCHUPDATE", new SelectorSql
-            {
-                GetData = TrailReceivable,
-                Details = Tables(T("TrailReceivableData", TrailReceivable)),
-                Saves = Saves(S("TrailReceivableData", "trailreceivable"))
-            });
+            Add("MF.TRAILRECEIVABLEBATCHUPDATE", Editable(TrailReceivable, "TrailReceivableData", "trailreceivable"));
             Add("MF.TRAILRECEIVABLEBATCHDELETE", new SelectorSql { GetData = TrailReceivable, Saves = Saves(S("TrailReceivableData", "trailreceivable")) });
-            Add("MF.TRAILBROKERAGE", new SelectorSql
-            {
-                GetData = TrailRates,
-                Details = Tables(T("TrailBrokerageData", TrailRates)),
-                Saves = Saves(S("TrailBrokerageData", "brokeragerate"))
-            });
+            Add("MF.TRAILBROKERAGE", Editable(TrailRates, "TrailBrokerageData", "brokeragerate"));
             Add("MF.SPECIALBROKERAGE", new SelectorSql
             {
                 GetData = "SELECT * FROM specialbrokerage WHERE " + Filter("amcid", "fundid", "fromdate") + " ORDER BY specbrokid",

@@ -81,12 +81,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 GetData = Policies,
                 Saves = Saves(S("PolicyData", "policy"), S("PremiumScheduleData", "premiumschedule"))
             });
-            Add("MI.PolicyFUPDateBatchUpdate", new SelectorSql
-            {
-                GetData = Policies,
-                Details = Tables(T("PolicyData", Policies)),
-                Saves = Saves(S("PolicyData", "policy"))
-            });
+            Add("MI.PolicyFUPDateBatchUpdate", Editable(Policies, "PolicyData", "policy"));
             Add("MI.UpdateFundPerformance", new SelectorSql { Saves = Saves(S("FundPerformanceData", "fundperformance")) });
             Add("MI.FUNDPERFORMANCEDETAIL", new SelectorSql
             {

@@ -91,19 +91,9 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 Saves = Saves(S("DuplicateTransactionData", "mftransaction"))
             });
             string pendingLog = "SELECT * FROM autotranpendinglog WHERE " + FolioFilter + " AND (@Resolved::boolean IS NULL OR resolved = @Resolved::boolean) ORDER BY logid";
-            Add("MF.AutoTransactionPendingLog", new SelectorSql
-            {
-                GetData = pendingLog,
-                Details = Tables(T("AutoTransactionPendingLogData", pendingLog)),
-                Saves = Saves(S("AutoTransactionPendingLogData", "autotranpendinglog"))
-            });
+            Add("MF.AutoTransactionPendingLog", Editable(pendingLog, "AutoTransactionPendingLogData", "autotranpendinglog"));
             string importLog = "SELECT * FROM pendingimportlog WHERE (@ImpoType::text IS NULL OR impotype = @ImpoType::text) AND (@Resolved::boolean IS NULL OR resolved = @Resolved::boolean) ORDER BY logid";
-            Add("MF.PendingImportLog", new SelectorSql
-            {
-                GetData = importLog,
-                Details = Tables(T("PendingImportLogData", importLog)),
-                Saves = Saves(S("PendingImportLogData", "pendingimportlog"))
-            });
+            Add("MF.PendingImportLog", Editable(importLog, "PendingImportLogData", "pendingimportlog"));
             Add("MF.FolioKYC", new SelectorSql
             {
                 Details = Tables(T("FolioKYCData", "SELECT * FROM foliokyc WHERE " + FolioFilter + " ORDER BY kycid")),

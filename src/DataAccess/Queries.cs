@@ -82,6 +82,15 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             return new SaveSpec(name, dbTable, insertAll);
         }
 
+        /// <summary>
+        /// A selector whose rows come back by GetData and, under the name, by GetDetailData, and
+        /// are saved to the database table.
+        /// </summary>
+        private static SelectorSql Editable(string sql, string name, string dbTable)
+        {
+            return new SelectorSql { GetData = sql, Details = Tables(T(name, sql)), Saves = Saves(S(name, dbTable)) };
+        }
+
         static Queries()
         {
             AddMasters();
