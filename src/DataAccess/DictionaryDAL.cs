@@ -143,13 +143,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// </summary>
         protected bool SaveTable(DataTable rows, string table)
         {
-            using (NpgsqlConnection connection = dataLibrary.OpenConnection())
-            using (NpgsqlTransaction transaction = connection.BeginTransaction())
-            {
-                SqlHelper.Save(connection, transaction, rows, table, false);
-                transaction.Commit();
-            }
-            return true;
+            return SqlHelper.Save(dataLibrary, new[] { new Tuple<DataTable, SaveSpec>(rows, new SaveSpec(table, table)) });
         }
 
         private static string Where(NpgsqlConnection connection, NpgsqlCommand command, string table, IDictionary<string, string> filters)

@@ -56,7 +56,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         public bool SaveData(DataTable masterTable)
         {
             SaveSpec spec = Required(sql.Saves, "SaveData")[0];
-            return Save(new[] { new Tuple<DataTable, SaveSpec>(masterTable, spec) });
+            return SqlHelper.Save(dataLibrary, new[] { new Tuple<DataTable, SaveSpec>(masterTable, spec) });
         }
 
         public bool SaveData(DataSet detailData)
@@ -69,21 +69,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                     tables.Add(new Tuple<DataTable, SaveSpec>(detailData.Tables[spec.Name], spec));
                 }
             }
-            return Save(tables);
-        }
-
-        private bool Save(IEnumerable<Tuple<DataTable, SaveSpec>> tables)
-        {
-            using (NpgsqlConnection connection = dataLibrary.OpenConnection())
-            using (NpgsqlTransaction transaction = connection.BeginTransaction())
-            {
-                foreach (Tuple<DataTable, SaveSpec> table in tables)
-                {
-                    SqlHelper.Save(connection, transaction, table.Item1, table.Item2.DbTable, table.Item2.InsertAll);
-                }
-                transaction.Commit();
-            }
-            return true;
+            return SqlHelper.Save(dataLibrary, tables);
         }
 
         public DataSet ProcessData(DBParameters parameters, string name)

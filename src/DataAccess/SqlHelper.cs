@@ -135,6 +135,23 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         }
 
         /// <summary>
+        /// Saves each table to its database table, all in one transaction; true when committed.
+        /// </summary>
+        internal static bool Save(DataLib dataLib, IEnumerable<Tuple<DataTable, SaveSpec>> tables)
+        {
+            using (NpgsqlConnection connection = dataLib.OpenConnection())
+            using (NpgsqlTransaction transaction = connection.BeginTransaction())
+            {
+                foreach (Tuple<DataTable, SaveSpec> table in tables)
+                {
+                    Save(connection, transaction, table.Item1, table.Item2.DbTable, table.Item2.InsertAll);
+                }
+                transaction.Commit();
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Writes the table's rows to the database table: Added rows (or every row, when
         /// insertAll) are inserted, Modified rows updated and Deleted rows deleted by primary key.
         /// Only the columns the database table has are written. Returns the rows written.
