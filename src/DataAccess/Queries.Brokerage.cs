@@ -33,8 +33,24 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             @"SELECT x.*, fu.amcid AS ""AMCID"", t.fundid AS ""FundID"", t.foliid AS ""FoliID"", t.trantypeid AS ""TranTypeID"",
                      t.trandate AS ""TranDate"", t.amount AS ""Amount"", t.amount AS ""Amount Invested"", t.units AS ""Units"",
                      t.tranloadamou AS ""TranLoadAmou"", t.brokfrom AS ""BrokFrom"", t.brokfromid AS ""BrokFromID"",
-                     COALESCE(x.brokrateoffe, 0) || '~' || COALESCE(x.calcon, 1) AS ""BrokerageRate"", NULL::numeric AS ""BrokRate""
-              FROM upfrontreceivable x" + TransactionJoins + "WHERE " + TransactionFilter + " ORDER BY t.trandate, x.upfrreceid";
+                     COALESCE(r.""BrokerageRate"", 0) || '~' || COALESCE(r.""CalculateOn"", 1) AS ""BrokerageRate"", NULL::numeric AS ""BrokRate""
+              FROM upfrontreceivable x" + TransactionJoins
+            + "LEFT JOIN LATERAL (" + OfferedRate("t.fundid", "t.trantypeid", "t.brokfrom", "t.brokfromid", "t.amount", "t.trandate")
+            + ") r ON true WHERE " + TransactionFilter + " ORDER BY t.trandate, x.upfrreceid";
+
+        /// <summary>
+        /// The upfront rate in force on the date for the fund, transaction type, brokerage source
+        /// and amount slab, each given as an SQL expression: BrokerageRate and CalculateOn.
+        /// </summary>
+        private static string OfferedRate(string fund, string tranType, string brokFrom, string brokFromId, string amount, string date)
+        {
+            return @"SELECT brokrate AS ""BrokerageRate"", calcon AS ""CalculateOn"" FROM brokeragerate
+                     WHERE NOT istrail AND fundid = " + fund + " AND (trantypeid IS NULL OR trantypeid = " + tranType + @")
+                     AND (brokfrom IS NULL OR brokfrom = " + brokFrom + ") AND (brokfromid IS NULL OR brokfromid = " + brokFromId + @")
+                     AND " + amount + " BETWEEN COALESCE(minamount, 0) AND COALESCE(maxamount, " + amount + @")
+                     AND effedate <= " + date + @"
+                     ORDER BY effedate DESC, brokfromid NULLS LAST, brokfrom NULLS LAST, trantypeid NULLS LAST LIMIT 1";
+        }
 
         private static readonly string TrailPayable =
             "SELECT * FROM trailpayable WHERE " + Filter("amcid", "fundid", "fromdate") + " ORDER BY fromdate, traipayaid";
@@ -86,11 +102,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                                 ORDER BY n.navdate DESC LIMIT 1) AS ""NAV"",
                                NULL::timestamp AS ""TranDate"", NULL::numeric AS ""TrailUnit"", NULL::int AS ""TrailFor"",
                                NULL::int AS ""UnitsAgeDays"", NULL::numeric AS ""CommRate"", NULL::numeric AS ""CommAmount""
-                        FROM (SELECT t.foliid, t.fundid, SUM(CASE WHEN tt.isinward THEN t.units ELSE -t.units END) AS units
-                              FROM mftransaction t JOIN trantype tt ON tt.trantypeid = t.trantypeid
-                              WHERE t.trandate <= @ToDate::timestamp GROUP BY t.foliid, t.fundid) h
+                        FROM (SELECT t.foliid, t.fundid, COALESCE(t.salechanid, f.salechanid) AS salechanid, SUM(" + SignedUnits + @") AS units"
+                              + HoldingJoins + @"WHERE t.trandate <= @ToDate::timestamp
+                              GROUP BY t.foliid, t.fundid, COALESCE(t.salechanid, f.salechanid)) h
                         JOIN folio f ON f.foliid = h.foliid JOIN fund fu ON fu.fundid = h.fundid JOIN amc a ON a.amcid = fu.amcid
-                        JOIN salechannel s ON s.salechanid = f.salechanid ORDER BY f.foliid, fu.fundid")),
+                        JOIN salechannel s ON s.salechanid = h.salechanid ORDER BY f.foliid, fu.fundid, s.salechanid")),
                 Process = new Dictionary<string, NamedSql[]>
                 {
                     ["GetCommissionRate"] = Tables(T("CommissionRate",
@@ -128,7 +144,9 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             Add("MF.TRAILPAYABLEBATCHDELETE", new SelectorSql { GetData = TrailPayable, Saves = Saves(S("TrailPayableData", "trailpayable")) });
             Add("MF.TRAILRECEIVABLEBATCHUPDATE", Editable(TrailReceivable, "TrailReceivableData", "trailreceivable"));
             Add("MF.TRAILRECEIVABLEBATCHDELETE", new SelectorSql { GetData = TrailReceivable, Saves = Saves(S("TrailReceivableData", "trailreceivable")) });
-            Add("MF.TRAILBROKERAGE", Editable(TrailRates, "TrailBrokerageData", "brokeragerate"));
+            SelectorSql trailRates = Editable(TrailRates, "TrailBrokerageData", "brokeragerate");
+            trailRates.Saves[0].Sets["istrail"] = true;
+            Add("MF.TRAILBROKERAGE", trailRates);
             Add("MF.SPECIALBROKERAGE", new SelectorSql
             {
                 GetData = "SELECT * FROM specialbrokerage WHERE " + Filter("amcid", "fundid", "fromdate") + " ORDER BY specbrokid",

@@ -13,13 +13,8 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 Process = new Dictionary<string, NamedSql[]>
                 {
-                    ["GetBrokerageOffered"] = Tables(T("BrokerageOffered",
-                        @"SELECT brokrate AS ""BrokerageRate"", calcon AS ""CalculateOn"" FROM brokeragerate
-                          WHERE NOT istrail AND fundid = @FundID::int AND (trantypeid IS NULL OR trantypeid = @TranTypeID::int)
-                          AND (brokfrom IS NULL OR brokfrom = @BrokFrom::int) AND (brokfromid IS NULL OR brokfromid = @BrokFromID::int)
-                          AND @Amount::numeric BETWEEN COALESCE(minamount, 0) AND COALESCE(maxamount, @Amount::numeric)
-                          AND effedate <= @TranDate::timestamp
-                          ORDER BY effedate DESC, brokfromid NULLS LAST, brokfrom NULLS LAST, trantypeid NULLS LAST LIMIT 1")),
+                    ["GetBrokerageOffered"] = Tables(T("BrokerageOffered", OfferedRate("@FundID::int", "@TranTypeID::int",
+                        "@BrokFrom::int", "@BrokFromID::int", "@Amount::numeric", "@TranDate::timestamp"))),
                     ["GetHoliday"] = Tables(T("HolidayData",
                         @"SELECT holidate AS ""HoliDate"", fundid AS ""FundID"", holiname AS ""HoliName"" FROM holiday ORDER BY holidate")),
                     ["GetNextDayNAV"] = Tables(T("NAVData",

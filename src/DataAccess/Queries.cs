@@ -36,6 +36,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         internal string DbTable { get; private set; }
 
         internal bool InsertAll { get; private set; }
+
+        /// <summary>
+        /// Values that every row it writes carries, whatever the DataTable holds (by column).
+        /// </summary>
+        internal Dictionary<string, object> Sets { get; } = new Dictionary<string, object>();
     }
 
     /// <summary>

@@ -144,7 +144,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 foreach (Tuple<DataTable, SaveSpec> table in tables)
                 {
-                    Save(connection, transaction, table.Item1, table.Item2.DbTable, table.Item2.InsertAll);
+                    Save(connection, transaction, table.Item1, table.Item2);
                 }
                 transaction.Commit();
             }
@@ -152,26 +152,30 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         }
 
         /// <summary>
-        /// Writes the table's rows to the database table: Added rows (or every row, when
-        /// insertAll) are inserted, Modified rows updated and Deleted rows deleted by primary key.
-        /// Only the columns the database table has are written. Returns the rows written.
+        /// Writes the table's rows to the database table of the spec: Added rows (or every row,
+        /// when it inserts all) are inserted, Modified rows updated and Deleted rows deleted by
+        /// primary key. Only the columns the database table has are written, with the spec's set
+        /// values in place of the row's. Returns the rows written.
         /// </summary>
-        internal static int Save(NpgsqlConnection connection, NpgsqlTransaction transaction, DataTable table, string dbTable, bool insertAll)
+        internal static int Save(NpgsqlConnection connection, NpgsqlTransaction transaction, DataTable table, SaveSpec spec)
         {
+            string dbTable = spec.DbTable;
             List<Column> shared = Columns(connection, transaction, dbTable).FindAll(c => table.Columns.Contains(c.Name));
             List<Column> keys = shared.FindAll(c => c.IsKey);
+            Func<DataRow, List<KeyValuePair<Column, object>>> values =
+                row => shared.ConvertAll(c => Value(c, spec.Sets.ContainsKey(c.Name) ? spec.Sets[c.Name] : row[c.Name]));
             int written = 0;
             foreach (DataRow row in table.Rows)
             {
-                DataRowState state = insertAll && row.RowState != DataRowState.Deleted ? DataRowState.Added : row.RowState;
+                DataRowState state = spec.InsertAll && row.RowState != DataRowState.Deleted ? DataRowState.Added : row.RowState;
                 if (state == DataRowState.Added)
                 {
-                    Insert(connection, transaction, dbTable, shared.ConvertAll(c => Value(c, row[c.Name])), null);
+                    Insert(connection, transaction, dbTable, values(row), null);
                     written++;
                 }
                 else if (state == DataRowState.Modified && keys.Count > 0)
                 {
-                    written += Update(connection, transaction, dbTable, shared.ConvertAll(c => Value(c, row[c.Name])),
+                    written += Update(connection, transaction, dbTable, values(row),
                         keys.ConvertAll(c => Value(c, row[c.Name, DataRowVersion.Original])));
                 }
                 else if (state == DataRowState.Deleted && keys.Count > 0)

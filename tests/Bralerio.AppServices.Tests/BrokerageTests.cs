@@ -81,23 +81,48 @@ namespace Bralerio.AppServices.Tests
         }
     
         [Fact]
-        public void ReconciliationBillsUnbilledRowsFromTheRateAndBasisAndSavesThem()
+        public void VoucherPricesTrailOfALotUnderTheLotsOwnChannel()
         {
-            int fundId = Db.Fund("Reconciliation Fund");
+            int fundId = Db.Fund("Channel Lot Fund");
+            int amcId = Convert.ToInt32(Db.Execute("SELECT amcid FROM fund WHERE fundid = @p0", fundId));
+            int alpha = Db.Insert("salechannel", "channame", "Alpha");
+            int gamma = Db.Insert("salechannel", "channame", "Gamma");
+            int folio = Db.Insert("folio", "folinumb", "F-3", "amcid", amcId, "investorname", "Investor", "salechanid", alpha);
+            Db.Insert("mftransaction", "foliid", folio, "fundid", fundId, "trantypeid", 1, "trandate", new DateTime(2032, 2, 1),
+                "units", 100m, "amount", 1000m, "salechanid", gamma);
+            Db.Insert("nav", "fundid", fundId, "navdate", new DateTime(2032, 3, 1), "nav", 11.2m);
+            Db.Insert("brokeragerate", "fundid", fundId, "istrail", true, "effedate", new DateTime(2030, 1, 1), "mindays", 0, "maxdays", 365, "brokrate", 1m);
+
+            DataTable vouchers = new BrokerageVoucherBL(Db.Lib).GetData(Db.Parameters("FromDate", new DateTime(2032, 3, 1),
+                "ToDate", new DateTime(2032, 3, 10), "IsUpfront", false, "IsTrail", true));
+
+            // 10 days at 11.2: 112 x 100 x 1% / 365.
+            Assert.Equal(0.31m, vouchers.Select("SaleChanID = " + gamma).Single()["TraiAmou"]);
+            Assert.Equal(0m, vouchers.Select("SaleChanID = " + alpha).Single()["TraiAmou"]);
+        }
+
+        [Fact]
+        public void ReconciliationBillsUnbilledRowsFromTheRateInForceAndItsBasisAndSavesThem()
+        {
+            int gross = Db.Fund("Reconciliation Gross Fund");
+            int net = Db.Fund("Reconciliation Net Fund");
             int folio = Db.Insert("folio", "folinumb", "F-RC");
-            int unbilled = Db.Insert("upfrontreceivable", "tranid", Transaction(fundId, folio, 10000m, 100m), "brokrateoffe", 2m, "calcon", (short)2);
-            int billed = Db.Insert("upfrontreceivable", "tranid", Transaction(fundId, folio, 10000m, 100m), "brokrateoffe", 2m, "calcon", (short)1, "brokbillamou", 50m);
+            Db.Insert("brokeragerate", "fundid", gross, "effedate", new DateTime(2031, 1, 1), "brokrate", 3m, "calcon", (short)1);
+            Db.Insert("brokeragerate", "fundid", gross, "effedate", new DateTime(2031, 6, 1), "brokrate", 5m, "calcon", (short)1);
+            Db.Insert("brokeragerate", "fundid", net, "effedate", new DateTime(2031, 1, 1), "brokrate", 0.75m, "calcon", (short)2);
+            int unbilled = Db.Insert("upfrontreceivable", "tranid", Transaction(gross, folio, 10000m, 100m));
+            int billed = Db.Insert("upfrontreceivable", "tranid", Transaction(gross, folio, 10000m, 100m), "brokbillamou", 50m);
+            int onNet = Db.Insert("upfrontreceivable", "tranid", Transaction(net, folio, 10000m, 100m));
             UpfrontBrokerageReconcillationBL bl = new UpfrontBrokerageReconcillationBL(Db.Lib);
 
-            DataTable rows = bl.GetData(Db.Parameters("FundID", fundId));
-            Assert.Equal(198m, rows.Select("upfrreceid = " + unbilled).Single()["BrokBillAmou"]);    // (10000 - 100) x 2%
-            Assert.Equal(2m, rows.Select("upfrreceid = " + unbilled).Single()["BrokRate"]);
+            DataTable rows = bl.GetData(Db.Parameters("FundID", gross));
+            Assert.Equal(300m, rows.Select("upfrreceid = " + unbilled).Single()["BrokBillAmou"]);    // 10000 x 3%
+            Assert.Equal(3m, rows.Select("upfrreceid = " + unbilled).Single()["BrokRate"]);
             Assert.Equal(50m, rows.Select("upfrreceid = " + billed).Single()["BrokBillAmou"]);
-            DataSet set = new DataSet();
-            set.Tables.Add(rows);
-            Assert.True(bl.SaveData(set));
+            Assert.Equal(74.25m, bl.GetData(Db.Parameters("FundID", net)).Select("upfrreceid = " + onNet).Single()["BrokBillAmou"]);   // 9900 x 0.75%
+            Assert.True(bl.SaveData(InSet(rows)));
 
-            Assert.Equal(198m, Db.Execute("SELECT brokbillamou FROM upfrontreceivable WHERE upfrreceid = @p0", unbilled));
+            Assert.Equal(300m, Db.Execute("SELECT brokbillamou FROM upfrontreceivable WHERE upfrreceid = @p0", unbilled));
         }
 
         /// <summary>
@@ -222,12 +247,15 @@ namespace Bralerio.AppServices.Tests
             DataSet rates = bl.GetDetailData(filter);
             DataRow rate = rates.Tables["TrailBrokerageData"].NewRow();
             rate["fundid"] = fundId;
-            rate["istrail"] = true;
-            rate["effedate"] = new DateTime(2031, 1, 1);
-            rate["brokrate"] = 0.75m;
+            rate["effedate"] = new DateTime(2024, 7, 1);
+            rate["mindays"] = 0;
+            rate["maxdays"] = 365;
+            rate["brokrate"] = 0.55m;
             rates.Tables["TrailBrokerageData"].Rows.Add(rate);
             Assert.True(bl.SaveData(rates));
-            Assert.Equal(new[] { 0.75m }, Column(bl.GetData(filter), "brokrate"));
+            Assert.Equal(new[] { 0.55m }, Column(bl.GetData(filter), "brokrate"));
+            Assert.Equal(0, new CommonLibBL(Db.Lib).GetBrokerageOffered(new DateTime(2025, 1, 1), fundId, 1, 1000m, 100m, 0, 0, 0)
+                .Item("BrokerageRate").Value);
         }
 
         [Fact]
