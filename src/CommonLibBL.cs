@@ -135,10 +135,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
         /// <summary>
         /// One transaction row per instalment of each master row due in the period (on its
-        /// InstDay, or the month's last day when shorter), moved past holidays and weekends, with
-        /// units from that day's NAV (left empty when that day has none). Instalments already
-        /// posted are left out. The progress counts the master rows done. The rows are accepted,
-        /// to be inserted whole.
+        /// InstDay, or the month's last day when shorter), moved to the first day open for every
+        /// fund of the instalment, with units from that day's NAV. Instalments already posted, and
+        /// those whose day has no NAV yet for a fund, are left out. The progress counts the master
+        /// rows done. The rows are accepted, to be inserted whole.
         /// </summary>
         private DataTable Instalments(MFDEMasters masterType, DataTable masterData, DateTime fromDate, DateTime endDate,
             ProgressTask progressTask)
@@ -177,12 +177,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                     if (masterType == MFDEMasters.SIP)
                     {
-                        AddInstalment(transactions, master, key, Convert.ToInt32(master["FundID"]), 6, dueDate, holidays, nextExecutionDate);
+                        AddInstalment(transactions, master, key, new[] { Convert.ToInt32(master["FundID"]) }, new[] { 6 }, dueDate, holidays, nextExecutionDate);
                     }
                     else
                     {
-                        AddInstalment(transactions, master, key, Convert.ToInt32(master["FromFundID"]), 8, dueDate, holidays, nextExecutionDate);
-                        AddInstalment(transactions, master, key, Convert.ToInt32(master["ToFundID"]), 7, dueDate, holidays, nextExecutionDate);
+                        AddInstalment(transactions, master, key, new[] { Convert.ToInt32(master["FromFundID"]), Convert.ToInt32(master["ToFundID"]) },
+                            new[] { 8, 7 }, dueDate, holidays, nextExecutionDate);
                     }
                 }
                 if (progressTask != null)
@@ -194,16 +194,35 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             return transactions;
         }
 
-        private void AddInstalment(DataTable transactions, DataRow master, string key, int fundId, int tranTypeId, DateTime dueDate,
+        /// <summary>
+        /// Adds one row per fund of the instalment (its transaction type beside it), all on the
+        /// first day from the due date open for every fund; none while a fund has no NAV that day.
+        /// </summary>
+        private void AddInstalment(DataTable transactions, DataRow master, string key, int[] fundIds, int[] tranTypeIds, DateTime dueDate,
             DataTable holidays, NextExecutionDate nextExecutionDate)
         {
-            DateTime tranDate = nextExecutionDate.CheckDate(dueDate, fundId, holidays, true);
+            DateTime tranDate = dueDate, checkedDate;
+            do
+            {
+                checkedDate = tranDate;
+                foreach (int fundId in fundIds)
+                {
+                    tranDate = nextExecutionDate.CheckDate(tranDate, fundId, holidays, true);
+                }
+            }
+            while (tranDate != checkedDate);
             decimal amount = Convert.ToDecimal(master["Amount"]);
-            DataTable nav = GetNextDayNAV(fundId, tranDate);
-            bool priced = nav.Rows.Count > 0 && Convert.ToDateTime(nav.Rows[0]["NAVDate"]) == tranDate;
-            transactions.Rows.Add(master[key], master["FoliID"], fundId, tranTypeId, dueDate, tranDate, amount,
-                priced ? nav.Rows[0]["NAV"] : DBNull.Value,
-                priced ? (object)Math.Round(amount / Convert.ToDecimal(nav.Rows[0]["NAV"]), 3) : DBNull.Value);
+            DataTable[] navs = fundIds.Select(fundId => GetNextDayNAV(fundId, tranDate)).ToArray();
+            if (navs.Any(nav => nav.Rows.Count == 0 || Convert.ToDateTime(nav.Rows[0]["NAVDate"]) != tranDate))
+            {
+                return;
+            }
+            for (int i = 0; i < fundIds.Length; i++)
+            {
+                decimal nav = Convert.ToDecimal(navs[i].Rows[0]["NAV"]);
+                transactions.Rows.Add(master[key], master["FoliID"], fundIds[i], tranTypeIds[i], dueDate, tranDate, amount, nav,
+                    Math.Round(amount / nav, 3));
+            }
         }
 
         private DataSet Lots(int foliId, int fundId, DateTime transactionDate)

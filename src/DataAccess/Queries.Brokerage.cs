@@ -71,11 +71,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 ? @"SELECT t.tranid AS ""SrNo"", t.trantypeid AS ""TranTypeId"", t.trandate AS ""TranDate"",
                            COALESCE(t.salechanid, f.salechanid) AS ""SaleChanId"", s.channame AS ""SaleChanName"", t.units AS ""Units"",
                            0::numeric AS ""AdjUnits"", 0::numeric AS ""TranAdjUnits"", t.fundid AS ""FundID"", fu.amcid AS ""AMCID""
-                    FROM mftransaction t JOIN trantype tt ON tt.trantypeid = t.trantypeid JOIN folio f ON f.foliid = t.foliid
+                    FROM " + LiveTransactions + @" t JOIN trantype tt ON tt.trantypeid = t.trantypeid JOIN folio f ON f.foliid = t.foliid
                     JOIN fund fu ON fu.fundid = t.fundid LEFT JOIN salechannel s ON s.salechanid = COALESCE(t.salechanid, f.salechanid)
                     WHERE tt.isinward AND t.foliid = @FoliId::int AND t.fundid = @FundId::int AND " + period + " ORDER BY t.trandate, t.tranid"
                 : @"SELECT t.tranid AS ""SrNo"", t.trandate AS ""TranDate"", t.units AS ""Units""
-                    FROM mftransaction t JOIN trantype tt ON tt.trantypeid = t.trantypeid
+                    FROM " + LiveTransactions + @" t JOIN trantype tt ON tt.trantypeid = t.trantypeid
                     WHERE NOT tt.isinward AND t.foliid = @FoliId::int AND t.fundid = @FundId::int AND " + period + " ORDER BY t.trandate, t.tranid";
         }
 

@@ -44,7 +44,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                           @"SELECT COALESCE(SUM(t.units), 0) AS ""Units""" + HoldingJoins +
                           @"WHERE NOT tt.isinward AND t.foliid = @FoliID::int AND t.fundid = @FundID::int AND t.trandate <= @TranDate::timestamp")),
                     ["GetPostedInstalments"] = Tables(T("PostedInstalments",
-                        @"SELECT duedate AS ""DueDate"" FROM mftransaction
+                        @"SELECT duedate AS ""DueDate"" FROM " + LiveTransactions + @" t
                           WHERE (sipid = @SIPID::int OR stpid = @STPID::int) AND duedate IS NOT NULL"))
                 }
             });

@@ -10,8 +10,14 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// </summary>
         private const string SignedUnits = "CASE WHEN tt.isinward THEN t.units ELSE -t.units END";
 
+        /// <summary>
+        /// The transactions that count for a folio's units and for posted instalments: all but
+        /// the reversed ones.
+        /// </summary>
+        private const string LiveTransactions = "(SELECT * FROM mftransaction WHERE tranid NOT IN (SELECT tranid FROM reversal))";
+
         private const string HoldingJoins =
-            " FROM mftransaction t JOIN trantype tt ON tt.trantypeid = t.trantypeid JOIN folio f ON f.foliid = t.foliid ";
+            " FROM " + LiveTransactions + " t JOIN trantype tt ON tt.trantypeid = t.trantypeid JOIN folio f ON f.foliid = t.foliid ";
 
         private static void AddDividend()
         {
@@ -43,13 +49,22 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                     T("ProfitLossSettingData",
                       @"SELECT * FROM profitlosssetting WHERE NULLIF(@FilterBy::text, '') IS NULL OR grouid = NULLIF(@FilterBy::text, '')::int
                         ORDER BY plsetid"),
+                    // TotalInvestment is the cost of the units still held: the outward units take
+                    // the oldest inward lots first, so a lot keeps what its running inward total
+                    // exceeds them by, at most its own units.
                     T("ProfitLossDetailData",
-                      @"SELECT t.fundid AS ""FundID"", f.grouid AS ""GrouID"", t.foliid AS ""FoliID"",
-                               MAX(CASE WHEN tt.isinward THEN t.trandate END) AS ""LastPurcDate"",
-                               SUM(CASE WHEN tt.isinward THEN t.amount ELSE 0 END) AS ""TotalInvestment"",
-                               SUM(" + SignedUnits + @") AS ""Units"", NULL::numeric AS ""LastPrice"", NULL::numeric AS ""AvgCost""" + HoldingJoins +
-                      @"WHERE NULLIF(@FilterBy::text, '') IS NULL OR f.grouid = NULLIF(@FilterBy::text, '')::int
-                        GROUP BY t.fundid, f.grouid, t.foliid ORDER BY t.foliid, t.fundid")),
+                      @"SELECT l.fundid AS ""FundID"", l.grouid AS ""GrouID"", l.foliid AS ""FoliID"",
+                               MAX(CASE WHEN l.isinward THEN l.trandate END) AS ""LastPurcDate"",
+                               SUM(CASE WHEN l.isinward AND l.units > 0
+                                   THEN l.amount * GREATEST(0, LEAST(l.units, l.inward - l.outward)) / l.units ELSE 0 END) AS ""TotalInvestment"",
+                               SUM(l.signed) AS ""Units"", NULL::numeric AS ""LastPrice"", NULL::numeric AS ""AvgCost""
+                        FROM (SELECT t.fundid, f.grouid, t.foliid, tt.isinward, t.trandate, t.units, t.amount, " + SignedUnits + @" AS signed,
+                                     SUM(CASE WHEN tt.isinward THEN t.units ELSE 0 END)
+                                         OVER (PARTITION BY t.foliid, t.fundid ORDER BY t.trandate, t.tranid) AS inward,
+                                     SUM(CASE WHEN tt.isinward THEN 0 ELSE t.units END) OVER (PARTITION BY t.foliid, t.fundid) AS outward"
+                        + HoldingJoins + @"WHERE f.grouid IS NOT NULL
+                              AND (NULLIF(@FilterBy::text, '') IS NULL OR f.grouid = NULLIF(@FilterBy::text, '')::int)) l
+                        GROUP BY l.fundid, l.grouid, l.foliid ORDER BY l.foliid, l.fundid")),
                 Saves = Saves(S("ProfitLossSettingData", "profitlosssetting"))
             });
         }

@@ -104,7 +104,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 Details = Tables(T("TopCustomersData",
                     @"SELECT f.investorname AS ""Customer"", SUM(h.units * n.nav) AS ""Holding""
-                      FROM (SELECT t.foliid, t.fundid, SUM(" + SignedUnits + @") AS units FROM mftransaction t
+                      FROM (SELECT t.foliid, t.fundid, SUM(" + SignedUnits + @") AS units FROM " + LiveTransactions + @" t
                             JOIN trantype tt ON tt.trantypeid = t.trantypeid WHERE t.trandate <= @AsOnDate::timestamp
                             GROUP BY t.foliid, t.fundid) h
                       JOIN folio f ON f.foliid = h.foliid

@@ -58,7 +58,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                     @"SELECT d.sipid AS ""SIPID"", d.foliid AS ""FoliID"", d.fundid AS ""FundID"", d.duedate AS ""DueDate"",
                              d.amount AS ""DueAmount"", t.tranid AS ""TranID"", t.trandate AS ""TranDate"", t.amount AS ""PostedAmount"",
                              t.tranid IS NOT NULL AS ""Posted""
-                      FROM (" + SIPInstalmentsDue + @") d LEFT JOIN mftransaction t ON t.sipid = d.sipid AND t.duedate = d.duedate
+                      FROM (" + SIPInstalmentsDue + @") d LEFT JOIN " + LiveTransactions + @" t ON t.sipid = d.sipid AND t.duedate = d.duedate
                       ORDER BY d.sipid, d.duedate"))
             });
             Add("MF.TransactionsBrowser", new SelectorSql

@@ -98,10 +98,15 @@ namespace Bralerio.AppServices.Tests
             DataSet plain = bl.GetDetailData("9~false");
             DataRow row = plain.Tables[1].Rows.Cast<DataRow>().Single();
             Assert.Equal(14m, row["LastPrice"]);
-            Assert.Equal(16.67m, row["AvgCost"]);      // 2500 invested / 150 units
-            // FIFO on the last purchase date: 50 units left of the first lot (cost 500) and the
-            // second lot (1500): 2000 / 150.
+            // FIFO: 50 units left of the first lot (cost 500) and the second lot (1500): 2000 / 150,
+            // the same on the plain load and on the last purchase date.
+            Assert.Equal(13.33m, row["AvgCost"]);
             Assert.Equal(13.33m, bl.GetDetailData("9~true").Tables[1].Rows[0]["AvgCost"]);
+            // Settings are kept per group: a folio with none is left out.
+            int ungrouped = Db.Insert("folio", "folinumb", "PL-2");
+            Lot(ungrouped, fundId, 1, new DateTime(2026, 3, 2), 10m, 100m);
+            DataRow[] all = bl.GetDetailData("").Tables[1].Select("FundID = " + fundId);
+            Assert.Equal(folio, all.Single()["FoliID"]);
 
             plain.Tables[0].Rows.Add(DBNull.Value, 9, fundId, folio, 20m, 10m);
             Assert.True(bl.SaveData(plain));

@@ -73,6 +73,71 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal(new object[] { target, 7, new DateTime(2026, 6, 15), new DateTime(2026, 6, 15), 500m, 25m, 20m }, posted.Rows[1].ItemArray);
         }
 
+        private static DataRow[] Due(DataSet due, string key, int id)
+        {
+            return due.Tables.Count == 0 ? new DataRow[0] : due.Tables[0].Select(key + " = " + id);
+        }
+
+        [Fact]
+        public void SIPInstalmentWithoutANAVOnItsDayStaysDueUntilTheNAVIsEntered()
+        {
+            int fundId = Db.Fund("SIP No NAV Fund");
+            int sip = Db.Insert("sipmaster", "foliid", Folio("SIP-6"), "fundid", fundId, "amount", 1000m, "instday", 7,
+                "startdate", new DateTime(2027, 1, 1), "enddate", new DateTime(2027, 1, 31));
+            Db.Insert("nav", "fundid", fundId, "navdate", new DateTime(2027, 1, 8), "nav", 10m);
+            var filter = Db.Parameters("FromDate", new DateTime(2027, 1, 1), "EndDate", new DateTime(2027, 1, 31), "ProgressTask", new ProgressTask());
+            SIPTransactionPostingBL bl = new SIPTransactionPostingBL(Db.Lib);
+
+            Assert.Empty(Due(bl.GetDetailData(filter), "SIPID", sip));
+            Db.Insert("nav", "fundid", fundId, "navdate", new DateTime(2027, 1, 7), "nav", 20m);
+            Assert.Equal(50m, Due(bl.GetDetailData(filter), "SIPID", sip).Single()["Units"]);
+        }
+
+        [Fact]
+        public void STPLegsShareTheFirstDayOpenForBothFundsAndWaitForBothNAVs()
+        {
+            int source = Db.Fund("STP Holiday Source");
+            int target = Db.Fund("STP Holiday Target");
+            int stp = Db.Insert("stpmaster", "foliid", Folio("STP-2"), "fromfundid", source, "tofundid", target, "amount", 500m,
+                "instday", 15, "startdate", new DateTime(2027, 2, 1), "enddate", new DateTime(2027, 3, 31));
+            Db.Insert("holiday", "holidate", new DateTime(2027, 2, 15), "fundid", source);      // a Monday
+            foreach (int fund in new[] { source, target })
+            {
+                Db.Insert("nav", "fundid", fund, "navdate", new DateTime(2027, 2, 15), "nav", 10m);
+                Db.Insert("nav", "fundid", fund, "navdate", new DateTime(2027, 2, 16), "nav", 10m);
+            }
+            Db.Insert("nav", "fundid", source, "navdate", new DateTime(2027, 3, 15), "nav", 10m);     // none for the target
+
+            DataRow[] due = Due(new STPTransactionPostingBL(Db.Lib).GetDetailData(Db.Parameters("FromDate", new DateTime(2027, 2, 1),
+                "EndDate", new DateTime(2027, 3, 31), "ProgressTask", new ProgressTask())), "STPID", stp);
+
+            Assert.Equal(new[] { 8, 7 }, due.Select(r => (int)r["TranTypeID"]));
+            Assert.All(due, r => Assert.Equal(new DateTime(2027, 2, 16), r["TranDate"]));
+        }
+
+        [Fact]
+        public void AReversedTransactionIsNeitherHeldNorAPostedInstalment()
+        {
+            int fundId = Db.Fund("Reversal Fund");
+            int folio = Folio("REV-1");
+            int sip = Db.Insert("sipmaster", "foliid", folio, "fundid", fundId, "amount", 100m, "instday", 5,
+                "startdate", new DateTime(2026, 10, 1), "enddate", new DateTime(2026, 10, 31));
+            Transaction(folio, fundId, new DateTime(2026, 9, 1), 1000m);
+            int instalment = Db.Insert("mftransaction", "foliid", folio, "fundid", fundId, "trantypeid", 6, "trandate", new DateTime(2026, 10, 5),
+                "duedate", new DateTime(2026, 10, 5), "sipid", sip, "amount", 100m, "units", 10m);
+            Db.Insert("nav", "fundid", fundId, "navdate", new DateTime(2026, 10, 5), "nav", 10m);
+            ReversalTransactionsBL reversals = new ReversalTransactionsBL(Db.Lib);
+            DataTable reversal = reversals.GetDetailData(Db.Parameters("FoliID", folio)).Tables["ReversalData"];
+            reversal.Rows.Add(DBNull.Value, instalment, new DateTime(2026, 10, 9), "Cheque bounced");
+            Assert.True(reversals.SaveData(reversal));
+
+            var october = Db.Parameters("FoliID", folio, "FromDate", new DateTime(2026, 10, 1), "ToDate", new DateTime(2026, 10, 31),
+                "EndDate", new DateTime(2026, 10, 31), "ProgressTask", new ProgressTask());
+            Assert.False((bool)new ReconcileSIPBL(Db.Lib).GetDetailData(october).Tables[0].Rows.Cast<DataRow>().Single()["Posted"]);
+            Assert.Single(Due(new SIPTransactionPostingBL(Db.Lib).GetDetailData(october), "SIPID", sip));
+            Assert.Equal(100m, new CommonLibBL(Db.Lib).CalculateFIFO(folio, fundId, new DateTime(2026, 10, 31), 0, 0).Compute("SUM(Units)", ""));
+        }
+
         [Fact]
         public void SIPBrowserAndReconciliationSetInstalmentsDueAgainstThosePosted()
         {
