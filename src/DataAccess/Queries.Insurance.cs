@@ -52,7 +52,9 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                     T("HealthFeatureData", @"SELECT prodid AS ""ProdID"", hospitalcash AS ""Hospital Cash"", roomrent AS ""Room Rent"" FROM product WHERE " + ProductFilter),
                     T("RiderData", @"SELECT ridename AS ""RideName"" FROM rider WHERE " + ProductFilter + " ORDER BY rideid"),
                     T("FundManagementCharges", @"SELECT fundshorname AS ""FundShorName"", charges AS ""Charges"" FROM fundmanagementcharge WHERE " + ProductFilter + " ORDER BY fmcid"),
-                    T("PremiumAllocationCharges", "SELECT * FROM premiumallocationcharge WHERE " + ProductFilter + " ORDER BY pacid"),
+                    // Sorted by the conditions that the snapshot groups consecutive rows by, then by policy year.
+                    T("PremiumAllocationCharges", "SELECT * FROM premiumallocationcharge WHERE " + ProductFilter
+                        + " ORDER BY termfrom, termto, pptfrom, pptto, premfrom, premto, paymmode, poliyearfrom, pacid"),
                     T("PolicyAdminCharges", "SELECT * FROM policyadmincharge WHERE " + ProductFilter + " ORDER BY padcid"),
                     T("OtherCharges", @"SELECT guarchar AS ""GuarChar"", surrchar AS ""SurrChar"", miscchar AS ""MiscChar"" FROM product WHERE " + ProductFilter),
                     T("BenefitData", @"SELECT prodid AS ""ProdID"", deathbenefit AS ""Death Benefit"", maturitybenefit AS ""Maturity Benefit"" FROM product WHERE " + ProductFilter),
@@ -82,7 +84,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 Saves = Saves(S("PolicyData", "policy"), S("PremiumScheduleData", "premiumschedule"))
             });
             Add("MI.PolicyFUPDateBatchUpdate", Editable(Policies, "PolicyData", "policy"));
-            Add("MI.UpdateFundPerformance", new SelectorSql { Saves = Saves(S("FundPerformanceData", "fundperformance")) });
+            Add("MI.UpdateFundPerformance", new SelectorSql { Saves = Saves(new SaveSpec("FundPerformanceData", "fundperformance") { Replace = true }) });
             Add("MI.FUNDPERFORMANCEDETAIL", new SelectorSql
             {
                 Process = new Dictionary<string, NamedSql[]>

@@ -41,6 +41,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// Values that every row it writes carries, whatever the DataTable holds (by column).
         /// </summary>
         internal Dictionary<string, object> Sets { get; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Whether an inserted row whose primary key is stored already replaces the stored row.
+        /// </summary>
+        internal bool Replace { get; set; }
     }
 
     /// <summary>

@@ -170,7 +170,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 DataRowState state = spec.InsertAll && row.RowState != DataRowState.Deleted ? DataRowState.Added : row.RowState;
                 if (state == DataRowState.Added)
                 {
-                    Insert(connection, transaction, dbTable, values(row), null);
+                    Insert(connection, transaction, dbTable, values(row), null, spec.Replace ? keys : null);
                     written++;
                 }
                 else if (state == DataRowState.Modified && keys.Count > 0)
@@ -199,10 +199,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         }
 
         /// <summary>
-        /// Inserts the non-empty values; returns the new row's key column when one is named.
+        /// Inserts the non-empty values; returns the new row's key column when one is named. With
+        /// key columns to replace on, a stored row with the same key takes the values instead.
         /// </summary>
         internal static object Insert(NpgsqlConnection connection, NpgsqlTransaction transaction, string dbTable,
-            List<KeyValuePair<Column, object>> values, string returning)
+            List<KeyValuePair<Column, object>> values, string returning, List<Column> replaceOn = null)
         {
             values = values.FindAll(v => v.Value != null && v.Value != DBNull.Value);
             using (NpgsqlCommand command = new NpgsqlCommand("", connection, transaction))
@@ -211,7 +212,12 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 command.CommandText = (values.Count == 0
                     ? "INSERT INTO " + dbTable + " DEFAULT VALUES"
                     : "INSERT INTO " + dbTable + " (" + string.Join(", ", values.ConvertAll(v => v.Key.Name)) + ") VALUES ("
-                      + string.Join(", ", placeholders) + ")") + (returning != null ? " RETURNING " + returning : "");
+                      + string.Join(", ", placeholders) + ")")
+                    + (replaceOn != null && replaceOn.Count > 0 && values.Count > 0
+                        ? " ON CONFLICT (" + string.Join(", ", replaceOn.ConvertAll(k => k.Name)) + ") DO UPDATE SET "
+                          + string.Join(", ", values.ConvertAll(v => v.Key.Name + " = EXCLUDED." + v.Key.Name))
+                        : "")
+                    + (returning != null ? " RETURNING " + returning : "");
                 return command.ExecuteScalar();
             }
         }

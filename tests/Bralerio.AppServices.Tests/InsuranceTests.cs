@@ -57,6 +57,26 @@ namespace Bralerio.AppServices.Tests
         }
 
         [Fact]
+        public void ProductSnapshotGroupsAnAllocationChargeAddedLaterUnderItsBlock()
+        {
+            int product = Product("Allocation Order");
+            PremiumAllocationChargesBLMI allocation = new PremiumAllocationChargesBLMI(Db.Lib);
+            DataTable rows = allocation.GetData(Db.Parameters("ProdID", product));
+            rows.Rows.Add(DBNull.Value, product, DBNull.Value, DBNull.Value, 5, 10, DBNull.Value, DBNull.Value, "Y", 1, 1, 5m, "P");
+            rows.Rows.Add(DBNull.Value, product, DBNull.Value, DBNull.Value, 11, 20, DBNull.Value, DBNull.Value, "Y", 1, 1, 4m, "P");
+            Assert.True(allocation.SaveData(rows));
+            rows = allocation.GetData(Db.Parameters("ProdID", product));
+            rows.Rows.Add(DBNull.Value, product, DBNull.Value, DBNull.Value, 5, 10, DBNull.Value, DBNull.Value, "Y", 11, 99, 0m, "P");
+            Assert.True(allocation.SaveData(rows));
+
+            DataTable charges = new ProductSnapshotBLMI(Db.Lib).GetDetailData(Db.Parameters("ProdID", product)).Tables["ChargesData"];
+
+            Assert.Equal("1)Premium Term : 5-10\nMode : Y\nPolicy Year    Charge\n1-1" + new string(' ', 17) + "5.00%\n11 & above     0.00%\n"
+                + "\n2)Premium Term : 11-20\nMode : Y\nPolicy Year    Charge\n1-1" + new string(' ', 17) + "4.00%\n",
+                charges.Select("ChargeType LIKE '%Premium Allocation%'").Single()["Charge"]);
+        }
+
+        [Fact]
         public void ProductBrowserAndChargeScreensSaveAndFind()
         {
             int product = Product("Charge Guard");
@@ -124,12 +144,18 @@ namespace Bralerio.AppServices.Tests
             stored.Columns.Add("perfdate", typeof(DateTime));
             stored.Columns.Add("months", typeof(int));
             stored.Columns.Add("returnperc", typeof(decimal));
-            stored.Rows.Add(fundId, new DateTime(2026, 6, 30), 12, 14.2m);
+            stored.Rows.Add(fundId, new DateTime(2026, 6, 30), 12, 41.2m);
             Assert.True(new UpdateFundPerformanceBLMI(Db.Lib).SaveData(stored));
+            // Saving the same fund, date and period again corrects the figure; a new period is added.
+            stored.Clear();
+            stored.Rows.Add(fundId, new DateTime(2026, 6, 30), 12, 14.2m);
+            stored.Rows.Add(fundId, new DateTime(2026, 6, 30), 36, 30m);
+            Assert.True(new UpdateFundPerformanceBLMI(Db.Lib).SaveData(stored));
+            Assert.Equal(2L, Db.Execute("SELECT COUNT(*) FROM fundperformance WHERE fundid = @p0", fundId));
             var parameters = Report("FundIDs", fundId.ToString(), "AsOnDate", new DateTime(2026, 6, 30), "Periods", "1");
 
             FundPerformanceDetailBLMI performance = new FundPerformanceDetailBLMI(Db.Lib);
-            Assert.Equal(14.2m, performance.ProcessData(parameters).Tables[0].Rows.Cast<DataRow>().Single()["Return"]);
+            Assert.Equal(14.2m, performance.ProcessData(parameters).Tables[0].Select("Months = 12").Single()["Return"]);
             DataRow computed = performance.ProcessData(parameters, "GetReturnsFromNAV").Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(5m, computed["Return"]);       // 20 to 21 over the month
 
