@@ -9,8 +9,8 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
     /// <summary>
     /// The helpers of the dictionary DALs. Dictionary keys are the table's column names. Save
     /// returns {"Result": true, key column: id}; Get returns {"Result": found, "Data": rows};
-    /// Delete and status updates return {"Result": rows > 0, "Rows": n}. In a filter an empty
-    /// value or 0 matches all.
+    /// Delete and status updates return {"Result": rows > 0, "Rows": n}. Keys match column names
+    /// whatever their case. In a filter an empty value, or 0 on an id column, matches all.
     /// </summary>
     public abstract class DictionaryDAL
     {
@@ -21,9 +21,13 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             dataLibrary = dataLib;
         }
 
-        private static bool IsEmpty(object value)
+        /// <summary>
+        /// An empty value, or 0 for an id column (no row's id is 0).
+        /// </summary>
+        private static bool IsEmpty(object value, string column)
         {
-            return value == null || value == DBNull.Value || Convert.ToString(value) == "" || Convert.ToString(value) == "0";
+            return value == null || value == DBNull.Value || Convert.ToString(value) == ""
+                || (Convert.ToString(value) == "0" && column.EndsWith("id"));
         }
 
         /// <summary>
@@ -41,7 +45,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                     SqlHelper.Column column = columns.Find(c => string.Equals(c.Name, value.Key, StringComparison.OrdinalIgnoreCase));
                     if (column != null && column.Name == key)
                     {
-                        id = IsEmpty(value.Value) ? null : value.Value;
+                        id = IsEmpty(value.Value, key) ? null : value.Value;
                     }
                     else if (column != null)
                     {
@@ -119,8 +123,14 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         protected static string Value(IDictionary<string, string> values, string key)
         {
-            string value;
-            return values.TryGetValue(key, out value) ? value : null;
+            foreach (KeyValuePair<string, string> value in values)
+            {
+                if (string.Equals(value.Key, key, StringComparison.OrdinalIgnoreCase))
+                {
+                    return value.Value;
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -153,7 +163,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 foreach (KeyValuePair<string, string> filter in filters)
                 {
-                    if (string.Equals(filter.Key, column.Name, StringComparison.OrdinalIgnoreCase) && !IsEmpty(filter.Value))
+                    if (string.Equals(filter.Key, column.Name, StringComparison.OrdinalIgnoreCase) && !IsEmpty(filter.Value, column.Name))
                     {
                         string name = "p" + command.Parameters.Count;
                         command.Parameters.Add(new NpgsqlParameter(name, filter.Value));

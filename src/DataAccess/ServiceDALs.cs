@@ -18,6 +18,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// </summary>
         private const string ListColumns = "actcustid, membid, custtype, custname, branch, assetclass";
 
+        /// <summary>
+        /// A request is open until it has a closing date or its status is Closed.
+        /// </summary>
+        private const string Open = "(closdate IS NULL AND status IS DISTINCT FROM 'Closed')";
+
         public MFServiceRequestDAL(DataLib dataLib) : base(dataLib)
         {
         }
@@ -39,7 +44,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// </summary>
         public DataTable GetServReqDashBoardData(string RequTyp, string Status, string DueStat, string Branch, int OverDueIn, string Fromdate, string Todate, int RMId)
         {
-            const string dueStatus = "CASE WHEN closdate IS NULL AND duedate < CURRENT_DATE THEN 'Overdue' ELSE 'Due' END";
+            const string dueStatus = "CASE WHEN " + Open + " AND duedate < CURRENT_DATE THEN 'Overdue' ELSE 'Due' END";
             return SqlHelper.Fill(dataLibrary,
                 "SELECT *, " + dueStatus + @" AS ""DueStatus"" FROM servicerequest
                   WHERE (NULLIF(@RequTyp::text, '') IS NULL OR requtype = @RequTyp::text)
@@ -49,7 +54,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                   AND (NULLIF(@Fromdate::text, '') IS NULL OR requdate >= NULLIF(@Fromdate::text, '')::timestamp)
                   AND (NULLIF(@Todate::text, '') IS NULL OR requdate <= NULLIF(@Todate::text, '')::timestamp)
                   AND (NULLIF(@DueStat::text, '') IS NULL OR " + dueStatus + @" = @DueStat::text)
-                  AND (@OverDueIn::int = 0 OR (closdate IS NULL AND duedate >= CURRENT_DATE
+                  AND (@OverDueIn::int = 0 OR (" + Open + @" AND duedate >= CURRENT_DATE
                        AND duedate <= CURRENT_DATE + @OverDueIn::int))
                   ORDER BY duedate, servrequid",
                 new Dictionary<string, object>
@@ -94,7 +99,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         public DataTable GetServReqDashBoardDocuPendList(string RequTyp)
         {
             return SqlHelper.Fill(dataLibrary,
-                @"SELECT * FROM servicerequest WHERE docupending AND closdate IS NULL
+                "SELECT * FROM servicerequest WHERE docupending AND " + Open + @"
                   AND (NULLIF(@RequTyp::text, '') IS NULL OR requtype = @RequTyp::text) ORDER BY duedate, servrequid",
                 new Dictionary<string, object> { ["RequTyp"] = RequTyp }, "DocuPendList");
         }
@@ -119,7 +124,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
             {
                 return SqlHelper.Execute(connection, null,
                     @"DELETE FROM activecustomer WHERE membid = @MembID AND (NULLIF(@CustType::text, '') IS NULL OR custtype = @CustType::text)
-                      AND (@IsDeleteAll OR assetclass = ANY(string_to_array(replace(@AssetFilters::text, ' ', ''), ',')))",
+                      AND (@IsDeleteAll OR assetclass IN (SELECT trim(a) FROM unnest(string_to_array(@AssetFilters::text, ',')) a))",
                     new Dictionary<string, object>
                     {
                         ["MembID"] = membID, ["CustType"] = custType, ["IsDeleteAll"] = isDeleteAll, ["AssetFilters"] = AssetFilters ?? ""

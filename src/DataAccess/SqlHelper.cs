@@ -136,17 +136,25 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
 
         /// <summary>
         /// Saves each table to its database table, all in one transaction; true when committed.
+        /// Once committed, as a data adapter does, the new rows carry the keys the database gave
+        /// them and the tables' changes are accepted.
         /// </summary>
         internal static bool Save(DataLib dataLib, IEnumerable<Tuple<DataTable, SaveSpec>> tables)
         {
+            List<Action> newKeys = new List<Action>();
             using (NpgsqlConnection connection = dataLib.OpenConnection())
             using (NpgsqlTransaction transaction = connection.BeginTransaction())
             {
                 foreach (Tuple<DataTable, SaveSpec> table in tables)
                 {
-                    Save(connection, transaction, table.Item1, table.Item2);
+                    Save(connection, transaction, table.Item1, table.Item2, newKeys);
                 }
                 transaction.Commit();
+            }
+            newKeys.ForEach(setKey => setKey());
+            foreach (Tuple<DataTable, SaveSpec> table in tables)
+            {
+                table.Item1.AcceptChanges();
             }
             return true;
         }
@@ -155,9 +163,11 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
         /// Writes the table's rows to the database table of the spec: Added rows (or every row,
         /// when it inserts all) are inserted, Modified rows updated and Deleted rows deleted by
         /// primary key. Only the columns the database table has are written, with the spec's set
-        /// values in place of the row's. Returns the rows written.
+        /// values in place of the row's. The setting of each inserted row's key, when the table has
+        /// one key column, goes into newKeys. Returns the rows written.
         /// </summary>
-        internal static int Save(NpgsqlConnection connection, NpgsqlTransaction transaction, DataTable table, SaveSpec spec)
+        internal static int Save(NpgsqlConnection connection, NpgsqlTransaction transaction, DataTable table, SaveSpec spec,
+            List<Action> newKeys)
         {
             string dbTable = spec.DbTable;
             List<Column> shared = Columns(connection, transaction, dbTable).FindAll(c => table.Columns.Contains(c.Name));
@@ -170,7 +180,13 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold.MF
                 DataRowState state = spec.InsertAll && row.RowState != DataRowState.Deleted ? DataRowState.Added : row.RowState;
                 if (state == DataRowState.Added)
                 {
-                    Insert(connection, transaction, dbTable, values(row), null, spec.Replace ? keys : null);
+                    object id = Insert(connection, transaction, dbTable, values(row), keys.Count == 1 ? keys[0].Name : null,
+                        spec.Replace ? keys : null);
+                    if (keys.Count == 1)
+                    {
+                        string key = keys[0].Name;
+                        newKeys.Add(() => row[key] = id);
+                    }
                     written++;
                 }
                 else if (state == DataRowState.Modified && keys.Count > 0)

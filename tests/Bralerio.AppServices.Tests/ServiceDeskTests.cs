@@ -31,7 +31,7 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal("PUNE/NAMECHANGE/00002", bl.GetAutoRefCode("PUNE", "NAMECHANGE"));
             Assert.Equal("NASIK/NAMECHANGE/00001", bl.GetAutoRefCode("NASIK", "NAMECHANGE"));
 
-            var status = bl.UpdateServiceRequestStatus(new Dictionary<string, string> { ["servrequid"] = id, ["status"] = "Closed" });
+            var status = bl.UpdateServiceRequestStatus(new Dictionary<string, string> { ["ServRequID"] = id, ["Status"] = "Closed" });
             Assert.Equal(1, status["Rows"]);
             DataRow request = Data(bl.GetServiceRequest(new Dictionary<string, string> { ["servrequid"] = id, ["branch"] = "" })).Rows[0];
             Assert.Equal(new object[] { "Closed", "Documents asked", "Ravi" }, new[] { request["status"], request["remarks"], request["custname"] });
@@ -101,10 +101,12 @@ namespace Bralerio.AppServices.Tests
             int dueSoon = Db.Insert("servicerequest", "branch", "GOA", "requtype", "DASH", "status", "Open", "rmid", 4, "requdate", today.AddDays(-2), "duedate", today.AddDays(3));
             Db.Insert("servicerequest", "branch", "GOA", "requtype", "DASH", "status", "Closed", "rmid", 4, "requdate", today.AddDays(-20), "duedate", today.AddDays(-15), "closdate", today.AddDays(-16), "docupending", true);
             Db.Insert("servicerequest", "branch", "GOA", "requtype", "DASH", "status", "Open", "rmid", 5, "requdate", today.AddDays(-2), "duedate", today.AddDays(30));
+            int closed = Db.Insert("servicerequest", "branch", "GOA", "requtype", "DASH", "status", "Open", "rmid", 4, "requdate", today.AddDays(-9), "duedate", today.AddDays(-2), "docupending", true);
             MFServiceRequestBL bl = new MFServiceRequestBL(Db.Lib);
+            bl.UpdateServiceRequestStatus(new Dictionary<string, string> { ["servrequid"] = closed.ToString(), ["status"] = "Closed" });
             string from = today.AddDays(-30).ToString("yyyy-MM-dd"), to = today.ToString("yyyy-MM-dd");
 
-            Assert.Equal(4, bl.GetServReqDashBoardData("DASH", "", "", "GOA", 0, "", "", 0).Rows.Count);
+            Assert.Equal(5, bl.GetServReqDashBoardData("DASH", "", "", "GOA", 0, "", "", 0).Rows.Count);
             Assert.Equal(overdue, bl.GetServReqDashBoardData("DASH", "", "Overdue", "GOA", 0, from, to, 4).Rows.Cast<DataRow>().Single()["servrequid"]);
             Assert.Equal(dueSoon, bl.GetServReqDashBoardData("DASH", "Open", "", "", 5, from, to, 4).Rows.Cast<DataRow>().Single()["servrequid"]);
             Assert.Equal(2, bl.GetServReqDashBoardData("DASH", "", "", "", 0, today.AddDays(-5).ToString("yyyy-MM-dd"), to, 0).Rows.Count);
@@ -114,7 +116,7 @@ namespace Bralerio.AppServices.Tests
         [Fact]
         public void ActiveCustomersAreListedAndDeletedByAssetClass()
         {
-            foreach (string asset in new[] { "MF", "Equity", "Insurance" })
+            foreach (string asset in new[] { "MF", "Fixed Deposit", "Insurance" })
             {
                 Db.Insert("activecustomer", "membid", "M-77", "custtype", "Individual", "custname", "Meera", "branch", "PUNE", "assetclass", asset, "email", "m@example.com");
             }
@@ -130,7 +132,7 @@ namespace Bralerio.AppServices.Tests
             Assert.False(listed.Columns.Contains("email"));
             Assert.True(bl.GetCustomersList(1, filter).Tables[0].Columns.Contains("email"));
 
-            Assert.True(bl.DeleteActiveCustomer("M-77", "Individual", false, "MF, Equity"));
+            Assert.True(bl.DeleteActiveCustomer("M-77", "Individual", false, "MF, Fixed Deposit"));
             Assert.Equal("Insurance", bl.GetActiveCustomerList(0, filter).Rows.Cast<DataRow>().Single()["assetclass"]);
             Assert.True(bl.DeleteActiveCustomer("M-77", "", true, ""));
             Assert.Empty(bl.GetActiveCustomerList(0, filter).Rows);
@@ -162,6 +164,7 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal("Portfolio meeting", Data(bl.GetRelActivity(new Dictionary<string, string> { ["relactid"] = second })).Rows[0]["activity"]);
             Assert.Equal(2, bl.GetRMActivity(91).Rows.Count);
             Assert.True(bl.DismissActivity(first, 2));
+            Assert.Equal(second, Data(bl.GetRelActivity(new Dictionary<string, string> { ["rmid"] = "91", ["status"] = "0" })).Rows.Cast<DataRow>().Single()["relactid"].ToString());
             Assert.Equal(second, bl.GetRMActivity("91").Rows.Cast<DataRow>().Single()["relactid"].ToString());
             Assert.Equal(1, bl.DeleteRelActivity(new Dictionary<string, string> { ["relactid"] = second })["Rows"]);
             Assert.Empty(bl.GetRMActivity(91).Rows);
@@ -177,7 +180,7 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal("THANE/SIP/00001", code);
             Assert.Equal("THANE/SIP/00003", bl.GetAutoAppCode("THANE", "SIP"));
 
-            Assert.Equal(1, bl.UpdateApplicationStatus(new Dictionary<string, string> { ["appid"] = id, ["status"] = "Processed" })["Rows"]);
+            Assert.Equal(1, bl.UpdateApplicationStatus(new Dictionary<string, string> { ["AppID"] = id, ["Status"] = "Processed" })["Rows"]);
             Assert.Equal(5000m, Data(bl.GetApplication(new Dictionary<string, string> { ["appid"] = id })).Rows[0]["amount"]);
             DataTable excel = Data(bl.GetExcelData(new Dictionary<string, string> { ["branch"] = "THANE", ["status"] = "Received" }));
             Assert.Equal("THANE/SIP/00002", excel.Rows.Cast<DataRow>().Single()["appcode"]);

@@ -258,7 +258,12 @@ namespace Bralerio.AppServices.Tests
             goalRows.Rows.Add(DBNull.Value, folio, "Retirement", 5000000m, new DateTime(2045, 1, 1));
             goalRows.Rows.Add(DBNull.Value, folio, "Education", 1000000m, new DateTime(2035, 1, 1));
             Assert.True(goals.SaveData(goalRows));
-            Assert.Equal(2, goals.GetDetailData(filter).Tables[0].Rows.Count);
+            // A second save of the same grid writes only what changed since the first.
+            goalRows.Rows[1]["targetamount"] = 1200000m;
+            Assert.True(goals.SaveData(goalRows));
+            DataTable saved = goals.GetDetailData(filter).Tables[0];
+            Assert.Equal(new[] { 5000000m, 1200000m }, saved.Rows.Cast<DataRow>().Select(r => (decimal)r["targetamount"]));
+            Assert.Equal(goalRows.Rows[1]["foligoalid"], saved.Rows[1]["foligoalid"]);
             Assert.True(goals.DeleteMaster(filter));
             Assert.Empty(goals.GetData(filter).Rows);
         }
