@@ -48,8 +48,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             NextExecutionDate NextExecutionDate = null;
             IMFMiscellaneousDALExtended MFMiscellaneousDAL = null;
             int fundId = 0;
-            // Declared outside the loop, so a row whose NAV lookup finds nothing keeps the nav and
-            // date left by the row before it.
+            // Cleared for each row, so a row whose NAV lookup finds nothing stays blank.
             double nav = 0.0;
             try
             {
@@ -74,12 +73,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     // Sunday is not considered as Holiday in the Client Database.
                     nextNAVDate = NextExecutionDate.CheckDate(nextNAVDate, fundId, HolidayData, true);
                     NAVData = CommonLibBL.GetNextDayNAV(fundId, nextNAVDate);
+                    nav = 0.0; exDividendDate = new DateTime(1900, 01, 01);
                     if (NAVData != null && NAVData.Rows.Count > 0)
                     {
                         nav = Convert.ToDouble(DBLibrary.IsNull(NAVData.Rows[0]["NAV"], typeof(decimal), 0));
-                        // new DateTime(1900) is 1900 ticks, not the year 1900, so a null NAVDate
-                        // gives a value that differs from the sentinel and passes the check below.
-                        exDividendDate = Convert.ToDateTime(DBLibrary.IsNull(NAVData.Rows[0]["NAVDate"], typeof(DateTime), new DateTime(1900)));
+                        // A null NAVDate gives the 1900 sentinel, which fails the check below.
+                        exDividendDate = Convert.ToDateTime(DBLibrary.IsNull(NAVData.Rows[0]["NAVDate"], typeof(DateTime), new DateTime(1900, 01, 01)));
                     }
                     // Only fills values when a NAV was found; values the user already entered are
                     // never overwritten.
@@ -323,6 +322,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     foreach (DataRow drFIFOInward in foundRows)
                     {
                         Test = 0;
+                        exDividend = Convert.ToDouble(dividendTransactionData.Rows[0]["ExNAV"]);
                         // Decided before the option is rewritten, so options 2 and 4 give 0 and
                         // all others give 1.
                         isInward = IsInward(drFIFOInward);
@@ -330,7 +330,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         if (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 3)
                         {
                             // A sweep is priced at the sweep-to fund's NAV. A zero NAV skips the
-                            // lot and also clears exDividend.
+                            // lot.
                             Test=CommonLibBL.GetNAV(System.Convert.ToInt32(drFIFOInward["SweeFundID"]), FundDate, 0);
                             if (Test == 0)
                             {
@@ -431,8 +431,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                 }
                                 else if (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 1)
                                 {
-                                    // exDividend is carried between loop passes, so a payout that
-                                    // follows a sweep uses the sweep's NAV.
+                                    // exDividend is reset for each lot, so a payout is priced at
+                                    // the dividend's ex-dividend NAV.
                                     drSalesChanData["NettNAV"] = exDividend;
                                 }
                                 drSalesChanData["PaymMode"] = drFIFOInward["PaymMode"];

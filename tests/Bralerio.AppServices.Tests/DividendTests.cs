@@ -40,6 +40,15 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal(11m, kept["Ex-Div. NAV"]);
             Assert.Equal(new DateTime(2026, 6, 9), kept["Ex-Div. NAV Date"]);
             Assert.Equal(50m, data.Tables["FolioCBUnitsData"].Rows.Cast<DataRow>().Single()["Amount"]);
+
+            // A row whose lookup finds no NAV after it stays blank, even after a row that found one.
+            int laterFund = Db.Fund("Dividend No Later NAV Fund");
+            Db.Insert("nav", "fundid", laterFund, "navdate", new DateTime(2026, 6, 2), "nav", 10m);
+            Db.Insert("dividend", "fundid", laterFund, "recorddate", new DateTime(2026, 6, 1), "amount", 1m);
+            int noNav = Db.Insert("dividend", "fundid", laterFund, "recorddate", new DateTime(2026, 6, 3), "amount", 1m);
+            data = new DividendTransactionsPostingBL(Db.Lib).GetDetailData(Db.Parameters("FundID", laterFund, "ToDate", new DateTime(2026, 6, 5)));
+            DataRow blankLeft = data.Tables["DividendData"].Select("diviid = " + noNav).Single();
+            Assert.Equal(new object[] { DBNull.Value, DBNull.Value }, new[] { blankLeft["Ex-Div. NAV"], blankLeft["Ex-Div. NAV Date"] });
         }
 
         [Fact]
