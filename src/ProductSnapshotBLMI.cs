@@ -501,10 +501,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 {
                     tempText = "";
                     // The range is shown only when it narrows the default of 1 to 99, e.g. 1-99
-                    // gives no text and 5-20 gives "Policy Term : 5-20". The second operand tests
-                    // TermTo against null rather than DBNull, so a DBNull TermTo reaches
-                    // Convert.ToInt64 whenever TermFrom is 1 or less.
-                    if (chargesTable.DefaultView[i]["TermFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["TermTo"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) < 99))
+                    // gives no text and 5-20 gives "Policy Term : 5-20". A blank bound gives no
+                    // text.
+                    if (chargesTable.DefaultView[i]["TermFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["TermTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) < 99))
                     {
                         temp1 = "Policy Term : " + chargesTable.DefaultView[i]["TermFrom"].ToString() + "-" + chargesTable.DefaultView[i]["TermTo"].ToString();
                     }
@@ -512,7 +511,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         temp1 = "";
                     }
-                    if (chargesTable.DefaultView[i]["PPTFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PPTTo"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) < 99))
+                    if (chargesTable.DefaultView[i]["PPTFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PPTTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) < 99))
                     {
                         temp2 = "Premium Term : " + chargesTable.DefaultView[i]["PPTFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PPTTo"].ToString();
                     }
@@ -523,7 +522,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     // Premium bounds default to 1 and 999999999. A lower bound above 1 with the
                     // upper bound at the ceiling is shown as open-ended, e.g. 5000 to 999999999
                     // gives "Rs.5000 & above".
-                    if (chargesTable.DefaultView[i]["PremFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PremTo"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) < 999999999))
+                    if (chargesTable.DefaultView[i]["PremFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PremTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) < 999999999))
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) >= 999999999)
                         {
@@ -550,7 +549,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                     // When the policy-year range is missing or covers the full default of 1 to 99,
                     // it is shown as "1 & above".
-                    if (chargesTable.DefaultView[i]["PoliYearFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PoliYearTo"] != null && (Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearFrom"]) > 1 || Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearTo"]) < 99))
+                    if (chargesTable.DefaultView[i]["PoliYearFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PoliYearTo"] != System.DBNull.Value && (Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearFrom"]) > 1 || Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearTo"]) < 99))
                     {
 
                         if (Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearFrom"]) > 1 && Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearTo"]) >= 99)
@@ -671,7 +670,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     // 1-99, sum assured 1-9999999999, premium 1-999999999 and months 1-1200. A
                     // lower bound above 1 with an upper bound at or past the ceiling is shown as
                     // "& above".
-                    if (chargesTable.DefaultView[i]["TermFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["TermFrom"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) < 99))
+                    if (chargesTable.DefaultView[i]["TermFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["TermTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) < 99))
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) >= 99)
                         {
@@ -686,7 +685,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         charTerm = "";
                     }
-                    if (chargesTable.DefaultView[i]["PPTFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PPTFrom"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) < 99))
+                    if (chargesTable.DefaultView[i]["PPTFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PPTTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) < 99))
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) >= 99)
                         {
@@ -701,7 +700,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         charPPT = "";
                     }
-                    if (chargesTable.DefaultView[i]["SumFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["SumFrom"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["SumFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["SumTo"]) < 9999999999))
+                    if (chargesTable.DefaultView[i]["SumFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["SumTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["SumFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["SumTo"]) < 9999999999))
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["SumFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["SumTo"]) >= 9999999999)
                         {
@@ -716,7 +715,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         charSA = "";
                     }
-                    if (chargesTable.DefaultView[i]["PremFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PremTo"] != null && (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) < 999999999))
+                    if (chargesTable.DefaultView[i]["PremFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PremTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) < 999999999))
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) >= 999999999)
                         {
@@ -731,7 +730,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         charPrem = "";
                     }
-                    if (chargesTable.DefaultView[i]["InitCharFromMont"] != System.DBNull.Value && chargesTable.DefaultView[i]["InitCharToMont"] != null && (Convert.ToInt32(chargesTable.DefaultView[i]["InitCharFromMont"]) > 1 || Convert.ToInt32(chargesTable.DefaultView[i]["InitCharToMont"]) < 1200))
+                    if (chargesTable.DefaultView[i]["InitCharFromMont"] != System.DBNull.Value && chargesTable.DefaultView[i]["InitCharToMont"] != System.DBNull.Value && (Convert.ToInt32(chargesTable.DefaultView[i]["InitCharFromMont"]) > 1 || Convert.ToInt32(chargesTable.DefaultView[i]["InitCharToMont"]) < 1200))
                     {   
                         if (Convert.ToInt32(chargesTable.DefaultView[i]["InitCharFromMont"]) > 1 && Convert.ToInt32(chargesTable.DefaultView[i]["InitCharToMont"]) >= 1200)
                         {

@@ -37,8 +37,9 @@ namespace Bralerio.AppServices.Tests
             Db.Insert("rider", "prodid", product, "ridename", "Critical Illness");
             Db.Insert("fundmanagementcharge", "prodid", product, "fundshorname", "Equity", "charges", 1.35m);
             Db.Insert("fundmanagementcharge", "prodid", product, "fundshorname", "Debt", "charges", 1m);
-            Db.Insert("premiumallocationcharge", "prodid", product, "poliyearfrom", 1, "poliyearto", 1, "allochar", 5m, "unit", "P");
-            Db.Insert("policyadmincharge", "prodid", product, "initchar", 60m, "initcharunit", "R", "incrrate", 5m, "incrunit", "P", "incrmode", "P");
+            // Rows with a lower term bound of 1 and no upper bound.
+            Db.Insert("premiumallocationcharge", "prodid", product, "termfrom", 1, "poliyearfrom", 1, "poliyearto", 1, "allochar", 5m, "unit", "P");
+            Db.Insert("policyadmincharge", "prodid", product, "termfrom", 1, "initchar", 60m, "initcharunit", "R", "incrrate", 5m, "incrunit", "P", "incrmode", "P");
 
             DataSet snapshot = new ProductSnapshotBLMI(Db.Lib).GetDetailData(Db.Parameters("ProdID", product));
 
