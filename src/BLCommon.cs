@@ -784,8 +784,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
 		/// <summary>
 		/// Same FIFO over BalanceUnits minus TranAdjUnits. A lot that becomes empty gets
-		/// BalanceDateUpto set to the redemption date. A partial redemption adds a remainder row to
-		/// redemptionTable. Only rows matching filter are returned.
+		/// BalanceDateUpto, or its latest remainder does, set to the redemption date. A partial
+		/// redemption adds a remainder row to redemptionTable. Only rows matching filter are returned.
 		/// </summary>
 		private DataTable CalculateTransactionFIFO(DataTable inwardTable
 			, DataTable outwardTable,ref DataTable redemptionTable,string filter)
@@ -847,14 +847,19 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 								redemptionTable.Rows.Add(redTable);
 							}
 							else
-								arrSplitRows[j]["BalanceDateUpto"] = outwardTable.Rows[i]["TranDate"];
+							{
+								// A full redemption closes the lot's latest remainder, if any.
+								redemptionRows = redemptionTable.Select("SrNo = " + Convert.ToInt32(arrSplitRows[j]["SrNo"]));
+								(redemptionRows.Length != 0 ? redemptionRows[redemptionRows.Length - 1] : arrSplitRows[j])["BalanceDateUpto"] = outwardTable.Rows[i]["TranDate"];
+							}
 							
 							nRemUnits = nSplitAmt;
 							nSplitAmt = 0;	
 						}	
 						else 
 						{
-							arrSplitRows[j]["BalanceDateUpto"] = outwardTable.Rows[i]["TranDate"];
+							redemptionRows = redemptionTable.Select("SrNo = " + Convert.ToInt32(arrSplitRows[j]["SrNo"]));
+							(redemptionRows.Length != 0 ? redemptionRows[redemptionRows.Length - 1] : arrSplitRows[j])["BalanceDateUpto"] = outwardTable.Rows[i]["TranDate"];
 							nSplitAmt -= nUnits;
 							nRemUnits = nUnits;	
 						}

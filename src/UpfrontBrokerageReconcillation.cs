@@ -106,7 +106,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 foreach (DataRow dr in reconcillationDetail.Rows)
                 {
                     /// Retrieve MFBrokerage
-                    if (Convert.ToInt32(DBLibrary.IsNull(dr["BrokBillAmou"], typeof(int))) == 0)
+                    if (Convert.ToDouble(DBLibrary.IsNull(dr["BrokBillAmou"], typeof(double))) == 0)
                     {
                         // BrokerageRate holds "rate~basis", e.g. "2.5~1". Without a '~', reading
                         // index 1 throws IndexOutOfRangeException.

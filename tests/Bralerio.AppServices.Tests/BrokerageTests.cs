@@ -24,6 +24,12 @@ namespace Bralerio.AppServices.Tests
             int inPeriod = Db.Insert("mftransaction", "foliid", folio, "fundid", fundId, "trantypeid", 1, "trandate", new DateTime(2031, 1, 5), "units", 5000m, "amount", 50000m);
             Db.Insert("mftransaction", "foliid", folio, "fundid", fundId, "trantypeid", 2, "trandate", new DateTime(2031, 1, 8), "units", 12000m);
             Db.Insert("upfrontpayable", "tranid", inPeriod, "salechanid", channel, "brokamount", 150m);
+            // Another folio's lot of 1000 is partly redeemed on the 3rd and the rest on the 6th.
+            int twice = Db.Insert("salechannel", "channame", "Channel C", "chanshorname", "CC", "tdsperc", 10m);
+            int folioTwice = Db.Insert("folio", "folinumb", "F-2", "amcid", amcId, "investorname", "Investor", "salechanid", twice);
+            Db.Insert("mftransaction", "foliid", folioTwice, "fundid", fundId, "trantypeid", 1, "trandate", new DateTime(2030, 12, 1), "units", 1000m, "amount", 10000m);
+            Db.Insert("mftransaction", "foliid", folioTwice, "fundid", fundId, "trantypeid", 2, "trandate", new DateTime(2031, 1, 3), "units", 400m);
+            Db.Insert("mftransaction", "foliid", folioTwice, "fundid", fundId, "trantypeid", 2, "trandate", new DateTime(2031, 1, 6), "units", 600m);
             // NAV 10 to the 5th (none on the 4th: the 3rd's carries), 12 from the 6th.
             foreach (int day in new[] { 1, 2, 3, 5, 6, 7, 8, 9, 10 })
             {
@@ -44,6 +50,8 @@ namespace Bralerio.AppServices.Tests
             Assert.Equal(17.789m, voucher["TDSAmou"]);
             Assert.Equal(160.101m, voucher["OrigNettAmou"]);
             Assert.Equal(0m, vouchers.Select("SaleChanID = " + quiet).Single()["TraiAmou"]);
+            // 1000 units 1st-2nd (20 x 1000), then 600 units 3rd-5th (30 x 600): 380 x 0.01 / 365 = 1.04.
+            Assert.Equal(1.04m, vouchers.Select("SaleChanID = " + twice).Single()["TraiAmou"]);
         }
 
         private static int Transaction(int fundId, int folio, decimal amount, decimal load)
