@@ -306,7 +306,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 HolidayData =CommonLibBL.GetHoliday();
                 navDate = Convert.ToDateTime(dividendTransactionData.Rows[0]["TranDate"]);
                 fundID = Convert.ToInt32(dividendTransactionData.Rows[0]["FundID"]);
-                exDividend = Convert.ToDouble(dividendTransactionData.Rows[0]["ExNAV"]);
                 divoptiDate = Convert.ToDateTime(dividendTransactionData.Rows[0]["TillDate"]);
 
                 Test = 0;
