@@ -37,7 +37,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         {
             DataSet detailData = null;
             DataTable dividendsData = null;
-            // 1900-01-01 stands for "no date yet" and is tested against at line 137.
+            // 1900-01-01 stands for "no date yet" and is tested against below.
             DateTime recordDate = new DateTime(1900, 01, 01);
             DateTime nextNAVDate = new DateTime(1900, 01, 01);
             DateTime exDividendDate = new DateTime(1900, 01, 01);
@@ -175,15 +175,15 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
                     PrevFoliID = FoliID;
                 }
-                for (int setledUnits = 0; setledUnits < SettledUnitsFolio.Rows.Count; setledUnits++)
+                for (int settledUnits = 0; settledUnits < SettledUnitsFolio.Rows.Count; settledUnits++)
                 {
                     SalesChanData = null;
-                    FoliID = Convert.ToInt32(SettledUnitsFolio.Rows[setledUnits]["FoliID"]);
-                    IsCorp = Convert.ToByte(SettledUnitsFolio.Rows[setledUnits]["IsCorp"]);
+                    FoliID = Convert.ToInt32(SettledUnitsFolio.Rows[settledUnits]["FoliID"]);
+                    IsCorp = Convert.ToByte(SettledUnitsFolio.Rows[settledUnits]["IsCorp"]);
                     // Fund, date, class and category always come from the first selected dividend
                     // row, so only one dividend is posted per call.
                     FundID = Convert.ToInt32(SelectedDividends.Rows[0]["FundID"]);
-                    Amount = Convert.ToDecimal(SettledUnitsFolio.Rows[setledUnits]["Amount"]);
+                    Amount = Convert.ToDecimal(SettledUnitsFolio.Rows[settledUnits]["Amount"]);
                     TransactionDate = Convert.ToDateTime(SelectedDividends.Rows[0]["TranDate"]);
                     FundClasID = Convert.ToInt32(SelectedDividends.Rows[0]["FundClasID"]);
                     FundCateID = Convert.ToInt32(SelectedDividends.Rows[0]["FundCateID"]);
@@ -274,8 +274,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             int isInward;
             int fundID = 0;
             DataTable FIFOInwardTable = null;
-            DataTable CoumpuFIFOTable = null;
-            DataTable CoumputeFIFO = null;
+            DataTable ComputeFIFOTable = null;
+            DataTable ComputeFIFO = null;
             DataTable HolidayData=null;
             DataRow[] foundRows = null;
             DataRow[] rowFind = null;
@@ -283,24 +283,23 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             DataRow drSalesChanData = null;
             String filter = "";
             String filter1 = "";
-            DateTime navDate, exNAVDate, divoptiDate, FundDate, exdivDate1,exDivDate,exDivDate2;
+            DateTime navDate, divoptiDate, FundDate, exdivDate1;
             decimal dividendAmount = 0, rsPerUnit,AmountSum;
-            decimal Amount, transactionSTT;
+            decimal Amount;
             Amount = 0;
-            transactionSTT = 0;
-            double selectedNAV, exDividend = 0;
-            double Test=0;
+            double exDividend = 0;
+            double sweepNAV=0;
             NextExecutionDate NextExecutionDate = null;
             CommonLibBL CommonLibBL = null;
             
             try
             {
                 FIFOInwardTable = FIFOInwardData.Clone();
-                CoumpuFIFOTable = FIFOInwardData.Clone();
+                ComputeFIFOTable = FIFOInwardData.Clone();
                 FIFOInwardTable.Columns.Add("ModiBy", typeof(int));
                 FIFOInwardTable.Columns.Add("IsInward", typeof(short));
-                CoumpuFIFOTable.Columns.Add("ModiBy", typeof(int));
-                CoumpuFIFOTable.Columns.Add("IsInward", typeof(short));
+                ComputeFIFOTable.Columns.Add("ModiBy", typeof(int));
+                ComputeFIFOTable.Columns.Add("IsInward", typeof(short));
                 foundRows = FIFOInwardData.Select("DiviOpti IS NOT NULL");
                 CommonLibBL = new CommonLibBL(dataLibrary);
                 HolidayData =CommonLibBL.GetHoliday();
@@ -308,19 +307,19 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 fundID = Convert.ToInt32(dividendTransactionData.Rows[0]["FundID"]);
                 divoptiDate = Convert.ToDateTime(dividendTransactionData.Rows[0]["TillDate"]);
 
-                Test = 0;
+                sweepNAV = 0;
                 NextExecutionDate = new NextExecutionDate(dataLibrary);
                 // The transaction date is moved forward past holidays; growth and sweep rows use
                 // this date.
-                DateTime navdate = NextExecutionDate.CheckDate(navDate, fundID, HolidayData, true);
-                FundDate = navdate; exdivDate1 = navdate; exDivDate = navdate; exDivDate2 = navdate;
+                FundDate = NextExecutionDate.CheckDate(navDate, fundID, HolidayData, true);
+                exdivDate1 = FundDate;
                 if (foundRows.Length != 0)
                 {
                     
                    
                     foreach (DataRow drFIFOInward in foundRows)
                     {
-                        Test = 0;
+                        sweepNAV = 0;
                         exDividend = Convert.ToDouble(dividendTransactionData.Rows[0]["ExNAV"]);
                         // Decided before the option is rewritten, so options 2 and 4 give 0 and
                         // all others give 1.
@@ -330,15 +329,15 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         {
                             // A sweep is priced at the sweep-to fund's NAV. A zero NAV skips the
                             // lot.
-                            Test=CommonLibBL.GetNAV(System.Convert.ToInt32(drFIFOInward["SweeFundID"]), FundDate, 0);
-                            if (Test == 0)
+                            sweepNAV=CommonLibBL.GetNAV(System.Convert.ToInt32(drFIFOInward["SweeFundID"]), FundDate, 0);
+                            if (sweepNAV == 0)
                             {
                                 exDividend = 0;
                                 continue;
                             }
                             else
                             {
-                                exDividend = Test;
+                                exDividend = sweepNAV;
                             }
                         }
                         //Pay Out
@@ -377,7 +376,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         // zero.
                         if (exDividend != 0 || (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 2 && exDividend == 0))
                         {                           
-                                drSalesChanData = CoumpuFIFOTable.NewRow();
+                                drSalesChanData = ComputeFIFOTable.NewRow();
                                 drSalesChanData["AMCID"] = dividendTransactionData.Rows[0]["AMCID"];
                                 drSalesChanData["FoliID"] = drFIFOInward["FoliID"];
                                 if (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 2)
@@ -426,7 +425,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                 }
                                 else if (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 3)
                                 {
-                                    drSalesChanData["NettNAV"] = Test;
+                                    drSalesChanData["NettNAV"] = sweepNAV;
                                 }
                                 else if (System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 1)
                                 {
@@ -453,107 +452,107 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                 // STT is always written as 0 here; CalculateSTT is not called.
                                 drSalesChanData["STT"] = 0;
                                 drSalesChanData["IsInward"] = isInward;
-                                CoumpuFIFOTable.Rows.Add(drSalesChanData);
+                                ComputeFIFOTable.Rows.Add(drSalesChanData);
                             
                         }
                     }
 
-                    if (CoumpuFIFOTable.Rows.Count > 0)
+                    if (ComputeFIFOTable.Rows.Count > 0)
                     {
                         // Each row's Units are replaced by the total over its group. Grouping on
                         // FoliID, FundID, DistID, SaleChanID and TranTypeID, with IS NULL used for
                         // blank values.
-                        CoumputeFIFO = CoumpuFIFOTable.Copy();
-                        FIFOInwardTable = CoumpuFIFOTable.Clone();
+                        ComputeFIFO = ComputeFIFOTable.Copy();
+                        FIFOInwardTable = ComputeFIFOTable.Clone();
 
-                        foreach (DataRow drCoumputeFIFO in CoumputeFIFO.Rows)
+                        foreach (DataRow drComputeFIFO in ComputeFIFO.Rows)
                         {
-                            if (drCoumputeFIFO["FoliID"].ToString() == "")
+                            if (drComputeFIFO["FoliID"].ToString() == "")
                             {
                                 filter = "FoliID IS NULL";
                             }
                             else
                             {
-                                filter = "FoliID = " + drCoumputeFIFO["FoliID"].ToString();
+                                filter = "FoliID = " + drComputeFIFO["FoliID"].ToString();
                             }
-                            if (drCoumputeFIFO["FundID"].ToString() == "")
+                            if (drComputeFIFO["FundID"].ToString() == "")
                             {
                                 filter += " AND FundID IS NULL";
                             }
                             else
                             {
-                                filter += " AND FundID = " + drCoumputeFIFO["FundID"].ToString();
+                                filter += " AND FundID = " + drComputeFIFO["FundID"].ToString();
                             }
-                            if (drCoumputeFIFO["DistID"].ToString() == "")
+                            if (drComputeFIFO["DistID"].ToString() == "")
                             {
                                 filter += " AND DistID IS NULL";
                             }
                             else
                             {
-                                filter += " AND DistID = " + drCoumputeFIFO["DistID"].ToString();
+                                filter += " AND DistID = " + drComputeFIFO["DistID"].ToString();
                             }
-                            if (drCoumputeFIFO["SaleChanID"].ToString() == "")
+                            if (drComputeFIFO["SaleChanID"].ToString() == "")
                             {
                                 filter += " AND SaleChanID IS NULL";
                             }
                             else
                             {
-                                filter += " AND SaleChanID = " + drCoumputeFIFO["SaleChanID"].ToString();
+                                filter += " AND SaleChanID = " + drComputeFIFO["SaleChanID"].ToString();
                             }
-                            if (drCoumputeFIFO["TranTypeID"].ToString() == "")
+                            if (drComputeFIFO["TranTypeID"].ToString() == "")
                             {
                                 filter += " AND TranTypeID IS NULL";
                             }
                             else
                             {
-                                filter += " AND TranTypeID = " + drCoumputeFIFO["TranTypeID"].ToString();
+                                filter += " AND TranTypeID = " + drComputeFIFO["TranTypeID"].ToString();
                             }
                             // Example: two lots of 10.5 and 4.25 units in one group become 14.75
                             // units on both copies.
-                            Amount = Convert.ToDecimal(CoumpuFIFOTable.Compute("SUM(Units)", filter));
-                            drCoumputeFIFO["Units"] = Amount;
+                            Amount = Convert.ToDecimal(ComputeFIFOTable.Compute("SUM(Units)", filter));
+                            drComputeFIFO["Units"] = Amount;
                         }                        
-                        foreach (DataRow drCoumputeFIFO in CoumputeFIFO.Rows)
+                        foreach (DataRow drComputeFIFO in ComputeFIFO.Rows)
                         {
-                            if (drCoumputeFIFO["FoliID"].ToString() == "")
+                            if (drComputeFIFO["FoliID"].ToString() == "")
                             {
                                 filter1 = "FoliID IS NULL";
                             }
                             else
                             {
-                                filter1 = "FoliID = " + drCoumputeFIFO["FoliID"].ToString();
+                                filter1 = "FoliID = " + drComputeFIFO["FoliID"].ToString();
                             }
-                            if (drCoumputeFIFO["FundID"].ToString() == "")
+                            if (drComputeFIFO["FundID"].ToString() == "")
                             {
                                 filter1 += " AND FundID IS NULL";
                             }
                             else
                             {
-                                filter1 += " AND FundID = " + drCoumputeFIFO["FundID"].ToString();
+                                filter1 += " AND FundID = " + drComputeFIFO["FundID"].ToString();
                             }
-                            if (drCoumputeFIFO["DistID"].ToString() == "")
+                            if (drComputeFIFO["DistID"].ToString() == "")
                             {
                                 filter1 += " AND DistID IS NULL";
                             }
                             else
                             {
-                                filter1 += " AND DistID = " + drCoumputeFIFO["DistID"].ToString();
+                                filter1 += " AND DistID = " + drComputeFIFO["DistID"].ToString();
                             }
-                            if (drCoumputeFIFO["SaleChanID"].ToString() == "")
+                            if (drComputeFIFO["SaleChanID"].ToString() == "")
                             {
                                 filter1 += " AND SaleChanID IS NULL";
                             }
                             else
                             {
-                                filter1 += " AND SaleChanID = " + drCoumputeFIFO["SaleChanID"].ToString();
+                                filter1 += " AND SaleChanID = " + drComputeFIFO["SaleChanID"].ToString();
                             }
-                            if (drCoumputeFIFO["TranTypeID"].ToString() == "")
+                            if (drComputeFIFO["TranTypeID"].ToString() == "")
                             {
                                 filter1 += " AND TranTypeID IS NULL";
                             }
                             else
                             {
-                                filter1 += " AND TranTypeID = " + drCoumputeFIFO["TranTypeID"].ToString();
+                                filter1 += " AND TranTypeID = " + drComputeFIFO["TranTypeID"].ToString();
                             }
                             // Keeps only the first row of each group, so every group is posted
                             // once with the summed units.
@@ -561,43 +560,43 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                             if (rowFind.Length == 0)
                             {
                                 drSalesChanTable = FIFOInwardTable.NewRow();
-                                drSalesChanTable["AMCID"] = drCoumputeFIFO["AMCID"];
-                                drSalesChanTable["FoliID"] = drCoumputeFIFO["FoliID"];
-                                drSalesChanTable["TranDate"] = drCoumputeFIFO["TranDate"];
-                                drSalesChanTable["Units"] = drCoumputeFIFO["Units"];
-                                drSalesChanTable["DistID"] = drCoumputeFIFO["DistID"];
-                                drSalesChanTable["SaleChanId"] = drCoumputeFIFO["SaleChanId"];
-                                drSalesChanTable["BranID"] = drCoumputeFIFO["BranID"];
-                                drSalesChanTable["BrokFrom"] = drCoumputeFIFO["BrokFrom"];
-                                drSalesChanTable["BrokFromId"] = drCoumputeFIFO["BrokFromId"];
-                                drSalesChanTable["TranTypeID"] = drCoumputeFIFO["TranTypeID"];
-                                drSalesChanTable["FundID"] = drCoumputeFIFO["FundID"];
-                                drSalesChanTable["Amount"] = drCoumputeFIFO["Amount"];
-                                drSalesChanTable["NettNAV"] = drCoumputeFIFO["NettNAV"];
-                                drSalesChanTable["PaymMode"] = drCoumputeFIFO["PaymMode"];
-                                drSalesChanTable["LockInUnit"] = drCoumputeFIFO["LockInUnit"];
-                                drSalesChanTable["LockInPeri"] = drCoumputeFIFO["LockInPeri"];
-                                drSalesChanTable["WithAvaiDate"] = drCoumputeFIFO["WithAvaiDate"];
-                                drSalesChanTable["Remarks"] = drCoumputeFIFO["Remarks"];
-                                drSalesChanTable["DiviOpti"] = drCoumputeFIFO["DiviOpti"];
-                                drSalesChanTable["ApplNumb"] = drCoumputeFIFO["ApplNumb"];
-                                drSalesChanTable["DiviRemiBy"] = drCoumputeFIFO["DiviRemiBy"];
-                                drSalesChanTable["PaymBankName"] = drCoumputeFIFO["PaymBankName"];
-                                drSalesChanTable["PaymBankBran"] = drCoumputeFIFO["PaymBankBran"];
-                                drSalesChanTable["MICRNumb"] = drCoumputeFIFO["MICRNumb"];
-                                drSalesChanTable["PaymBankAccoNumb"] = drCoumputeFIFO["PaymBankAccoNumb"];
-                                drSalesChanTable["CheqNumb"] = drCoumputeFIFO["CheqNumb"];
-                                drSalesChanTable["CheqDate"] = drCoumputeFIFO["CheqDate"];
-                                drSalesChanTable["SweeFundID"] = drCoumputeFIFO["SweeFundID"];
-                                drSalesChanTable["EntrMode"] = drCoumputeFIFO["EntrMode"];
-                                drSalesChanTable["ModiBy"] = drCoumputeFIFO["ModiBy"];
-                                drSalesChanTable["IsInward"] = drCoumputeFIFO["IsInward"];
-                                drSalesChanTable["STT"] = drCoumputeFIFO["STT"];
+                                drSalesChanTable["AMCID"] = drComputeFIFO["AMCID"];
+                                drSalesChanTable["FoliID"] = drComputeFIFO["FoliID"];
+                                drSalesChanTable["TranDate"] = drComputeFIFO["TranDate"];
+                                drSalesChanTable["Units"] = drComputeFIFO["Units"];
+                                drSalesChanTable["DistID"] = drComputeFIFO["DistID"];
+                                drSalesChanTable["SaleChanId"] = drComputeFIFO["SaleChanId"];
+                                drSalesChanTable["BranID"] = drComputeFIFO["BranID"];
+                                drSalesChanTable["BrokFrom"] = drComputeFIFO["BrokFrom"];
+                                drSalesChanTable["BrokFromId"] = drComputeFIFO["BrokFromId"];
+                                drSalesChanTable["TranTypeID"] = drComputeFIFO["TranTypeID"];
+                                drSalesChanTable["FundID"] = drComputeFIFO["FundID"];
+                                drSalesChanTable["Amount"] = drComputeFIFO["Amount"];
+                                drSalesChanTable["NettNAV"] = drComputeFIFO["NettNAV"];
+                                drSalesChanTable["PaymMode"] = drComputeFIFO["PaymMode"];
+                                drSalesChanTable["LockInUnit"] = drComputeFIFO["LockInUnit"];
+                                drSalesChanTable["LockInPeri"] = drComputeFIFO["LockInPeri"];
+                                drSalesChanTable["WithAvaiDate"] = drComputeFIFO["WithAvaiDate"];
+                                drSalesChanTable["Remarks"] = drComputeFIFO["Remarks"];
+                                drSalesChanTable["DiviOpti"] = drComputeFIFO["DiviOpti"];
+                                drSalesChanTable["ApplNumb"] = drComputeFIFO["ApplNumb"];
+                                drSalesChanTable["DiviRemiBy"] = drComputeFIFO["DiviRemiBy"];
+                                drSalesChanTable["PaymBankName"] = drComputeFIFO["PaymBankName"];
+                                drSalesChanTable["PaymBankBran"] = drComputeFIFO["PaymBankBran"];
+                                drSalesChanTable["MICRNumb"] = drComputeFIFO["MICRNumb"];
+                                drSalesChanTable["PaymBankAccoNumb"] = drComputeFIFO["PaymBankAccoNumb"];
+                                drSalesChanTable["CheqNumb"] = drComputeFIFO["CheqNumb"];
+                                drSalesChanTable["CheqDate"] = drComputeFIFO["CheqDate"];
+                                drSalesChanTable["SweeFundID"] = drComputeFIFO["SweeFundID"];
+                                drSalesChanTable["EntrMode"] = drComputeFIFO["EntrMode"];
+                                drSalesChanTable["ModiBy"] = drComputeFIFO["ModiBy"];
+                                drSalesChanTable["IsInward"] = drComputeFIFO["IsInward"];
+                                drSalesChanTable["STT"] = drComputeFIFO["STT"];
                                 FIFOInwardTable.Rows.Add(drSalesChanTable);
                             }
                         }
                         // Calculate Amount for all Records					
-                        foreach (DataRow drSalesChantable in FIFOInwardTable.Rows)
+                        foreach (DataRow drSalesChanRow in FIFOInwardTable.Rows)
                         {
                             // Corporate folios use CorpDiviAmount and others use IndiDiviAmount; a
                             // null or zero value falls back to Amount. Any other isCorporate value
@@ -624,17 +623,17 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                     dividendAmount = Convert.ToDecimal(dividendTransactionData.Rows[0]["Amount"]);
                                 }
                             }
-                            rsPerUnit = Convert.ToDecimal(drSalesChantable["NettNAV"]);
+                            rsPerUnit = Convert.ToDecimal(drSalesChanRow["NettNAV"]);
                             // Rounding for Units to 3 Digits
-                            Amount = Convert.ToDecimal(Math.Round(Convert.ToDecimal(drSalesChantable["Units"]), 3));
+                            Amount = Math.Round(Convert.ToDecimal(drSalesChanRow["Units"]), 3);
                             
                             // Amount = units × dividend per unit. Example: 14.75 units × 2.5 =
                             // 36.875.
-                            drSalesChantable["Amount"] = AmountSum = CalculateAmount(Amount, dividendAmount);
-                            if (Convert.ToDecimal(drSalesChantable["TranTypeID"]) == 11)
+                            drSalesChanRow["Amount"] = AmountSum = CalculateAmount(Amount, dividendAmount);
+                            if (Convert.ToDecimal(drSalesChanRow["TranTypeID"]) == 11)
                             {
                                 // Growth rows get no new units.
-                                drSalesChantable["Units"] = 0;
+                                drSalesChanRow["Units"] = 0;
                             }
                             else
                             {
@@ -642,14 +641,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                 // 12.3 = 2.998. A zero NAV leaves the summed units as they are.
                                 if (rsPerUnit != decimal.Zero)
                                 {
-                                    drSalesChantable["Units"] = CalculateUnits(AmountSum, rsPerUnit);
+                                    drSalesChanRow["Units"] = CalculateUnits(AmountSum, rsPerUnit);
                                 }
                             }
                         }
                     }
                 }
 
-                if (CoumpuFIFOTable.Rows.Count > 0)
+                if (ComputeFIFOTable.Rows.Count > 0)
                 {
                     return FIFOInwardTable;
                 }
@@ -714,7 +713,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             try
             {
                 // Rounding for Units to 3 Digits
-                units = Convert.ToDecimal(Math.Round(dividendAmount / nettNAV, 3));
+                units = Math.Round(dividendAmount / nettNAV, 3);
             }
             catch
             {
@@ -748,7 +747,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 // 1 - Dividend
                 transactionSTT = CommonLibBL.GetSTT(1, transactionDate, transactionSTT);
                 // The rate is a percentage. Example: 1000 at 0.25 gives 2.50, rounded to 2 places.
-                transactionAmount = Convert.ToDecimal(Math.Round(dividendAmount * (transactionSTT / 100), 2));
+                transactionAmount = Math.Round(dividendAmount * (transactionSTT / 100), 2);
             }
             catch
             {

@@ -51,7 +51,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			DBParameters dbParameters = null;
 			DateTime fromDate = new DateTime( 1900, 01, 01 );
 			DateTime endDate = new DateTime( 1900, 01, 01 );
-            CommonLibBL commonLibRary = null;
+            CommonLibBL commonLibrary = null;
 
 			try
 			{
@@ -68,7 +68,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 				// The master table is looked up by the name "SIPMasterData". If it is missing or
 				// empty, the result still holds one empty table.
 				masterData = detailDataSet.Tables[ "SIPMasterData" ];
-				commonLibRary = new CommonLibBL( dataLibrary );
+				commonLibrary = new CommonLibBL( dataLibrary );
 
 				result = new DataSet();
 				detailData = new DataTable();
@@ -78,7 +78,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     
                     //The ShowTranscAndMaster is used to indicate who is call this method
                     //"Transaction posting" or "Report".
-                    detailData = commonLibRary.GetSIPTranscations(
+                    detailData = commonLibrary.GetSIPTranscations(
                         MFDEMasters.SIP, masterData, fromDate, endDate, progressTask, true);
 
 					
@@ -94,7 +94,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			finally
 			{
 				dalLayObject=null;
-                commonLibRary = null;
+                commonLibrary = null;
             }
 
 			return result;

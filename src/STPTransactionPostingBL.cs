@@ -44,7 +44,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             DBParameters dbParameters = null;
             DateTime fromDate = new DateTime(1900, 01, 01);
             DateTime endDate = new DateTime(1900, 01, 01);
-            CommonLibBL commonLibRary = null;
+            CommonLibBL commonLibrary = null;
 
             try
             {
@@ -57,7 +57,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 progressTask = (ProgressTask)dbParameters.Item("ProgressTask").Value;
 
                 masterData = detailDataSet.Tables["stpMasterData"];
-                commonLibRary = new CommonLibBL(dataLibrary);
+                commonLibrary = new CommonLibBL(dataLibrary);
 
                 result = new DataSet();
                 // This table is never used; when there are no master rows the result is an empty
@@ -68,7 +68,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 {
                     // Unlike SIP posting, the whole DataSet from CommonLibBL is returned, and the
                     // flag is false.
-                    result = commonLibRary.GetSTPTranscations(
+                    result = commonLibrary.GetSTPTranscations(
                         MFDEMasters.STP, masterData, fromDate, endDate, progressTask, false);
                     
                 }
@@ -81,7 +81,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             finally
             {
                 dalLayObject = null;
-                commonLibRary = null;
+                commonLibrary = null;
             }
 
             return result;
