@@ -96,7 +96,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
             double dMFBrokerageRate = 0;
             double dinvestedAmount = 0;
-            double dBrokerageAmount = 0;
             double dLoadAmount = 0;
             byte byBrokerageChargeOn = 0;
             string[] strMFRate;
