@@ -151,7 +151,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 		{
 			string fromDate = "";
 			string toDate = "";
-			DataSet dailyNAVDataSet = null;
+			DataSet payableDataSet = null;
 			DataTable dailyNAVTable = null;
 			DataTable trailPayableTable = null;
 			DataSet folioDataSet = null; 
@@ -226,7 +226,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 							// First pass: redemptions before the period use up the oldest
 							// purchases. This fills AdjUnits and adds BalanceUnits = Units -
 							// AdjUnits.
-							fifoTable = CalCulateFIFO(inwardTable,outwardTable);
+							fifoTable = CalculateFIFO(inwardTable,outwardTable);
 
 							// Purchases made in the period are appended after the carried-forward
 							// balances so the second FIFO pass can match period redemptions
@@ -250,7 +250,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
 							// Added after the rows are appended; CalculateTransactionFIFO stamps
 							// it with the date a lot was fully or partly redeemed.
-							fifoTable.Columns.Add("BalanceDateUpto",Type.GetType("System.DateTime"));
+							fifoTable.Columns.Add("BalanceDateUpto",typeof(DateTime));
 							
 
 							// Second pass: period redemptions are matched against the remaining
@@ -263,18 +263,18 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 					#endregion
 				}
 					
-				dailyNAVDataSet = new DataSet("REBrokPayableSet");
+				payableDataSet = new DataSet("REBrokPayableSet");
 				
 				if (isUpfront)
 				{
 					upfrontTable.TableName = "REUpfrontPayableTable";
-					dailyNAVDataSet.Tables.Add(upfrontTable);
+					payableDataSet.Tables.Add(upfrontTable);
 				}
 
 				if (isTrail)
 				{
 					trailCommissionTable.TableName = "RETrailPayableTable";
-					dailyNAVDataSet.Tables.Add(trailCommissionTable);
+					payableDataSet.Tables.Add(trailCommissionTable);
 				}
 			}
 			catch
@@ -296,7 +296,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 				folioRows = null;
 				fifoRow = null;
 			}
-			return dailyNAVDataSet;
+			return payableDataSet;
 		}
 
 		/// <summary>
@@ -707,11 +707,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 		private IMFMiscellaneousDALExtended CreateDALInstance()
 		{
 			IMFMiscellaneousDALExtended osDAL = null;
-			MFMiscellaneousDALFactory hoDALFactory = null;
+			MFMiscellaneousDALFactory dalFactory = null;
 			try
 			{
-				hoDALFactory = new MFMiscellaneousDALFactory(dataLibrary);
-				osDAL = hoDALFactory.GetMFMiscellaneousDALExtended
+				dalFactory = new MFMiscellaneousDALFactory(dataLibrary);
+				osDAL = dalFactory.GetMFMiscellaneousDALExtended
 					(MFMiscellaneous.BrokTdsVoucherDAL);
 			}
 			catch
@@ -720,7 +720,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			}
 			finally
 			{
-				hoDALFactory = null;
+				dalFactory = null;
 			}
 			return osDAL;
 		}
@@ -731,7 +731,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 		/// FIFO allocation: each outward row consumes the oldest inward balances, and AdjUnits
 		/// accumulates the units taken. The inward table is changed in place and returned.
 		/// </summary>
-		private DataTable CalCulateFIFO(DataTable inwardTable, DataTable outwardTable)
+		private DataTable CalculateFIFO(DataTable inwardTable, DataTable outwardTable)
 		{
 
 			double nSplitAmt = 0d;
@@ -808,7 +808,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
 				redemptionTable = DesignRedemptionTable();
 				fifoTable = inwardTable.Clone();
-				DataRow redTable = null;
+				DataRow remainderRow = null;
 
 				for (int i=0;i<=outwardTable.Rows.Count -1;i++)
 				{
@@ -828,10 +828,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 							{
 								redemptionRows = redemptionTable.Select
 									("SrNo = " + Convert.ToInt32(arrSplitRows[j]["SrNo"]));
-								redTable = redemptionTable.NewRow();
-								redTable["SrNo"] = arrSplitRows[j]["SrNo"];
-								redTable["TranDate"] = outwardTable.Rows[i]["TranDate"];
-								redTable["BalanceUnits"] = nBalance;
+								remainderRow = redemptionTable.NewRow();
+								remainderRow["SrNo"] = arrSplitRows[j]["SrNo"];
+								remainderRow["TranDate"] = outwardTable.Rows[i]["TranDate"];
+								remainderRow["BalanceUnits"] = nBalance;
 								
 								if (redemptionRows.Length != 0) 
 								{
@@ -844,7 +844,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 								else
 									arrSplitRows[j]["BalanceDateUpto"] = outwardTable.Rows[i]["TranDate"];
 								
-								redemptionTable.Rows.Add(redTable);
+								redemptionTable.Rows.Add(remainderRow);
 							}
 							else
 							{
@@ -935,7 +935,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			string tempDate = "";
 			DataRow[] dailyNAVRows = null;
 			DataRow newRow = null;
-			DataView nDNV = null;
+			DataView dailyNAVView = null;
 			bool isNAVZero = false;
 			TimeSpan tsDays;
 			
@@ -985,14 +985,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 						isNAVZero = false;
 						if (cNAVTable.Rows.Count == 0)
 						{
-							nDNV = dailyNAVTable.DefaultView;
-							nDNV.RowFilter = "NAVDate < '" + tempDate + "'";
-							nDNV.Sort = "NAVDate Desc";
-							if (nDNV.Count != 0)
+							dailyNAVView = dailyNAVTable.DefaultView;
+							dailyNAVView.RowFilter = "NAVDate < '" + tempDate + "'";
+							dailyNAVView.Sort = "NAVDate Desc";
+							if (dailyNAVView.Count != 0)
 							{
-								cumNAV = cumNAV + Convert.ToDouble(nDNV[0].Row["NAV"]);
+								cumNAV = cumNAV + Convert.ToDouble(dailyNAVView[0].Row["NAV"]);
 								newRow["NAVDate"] = tempDateTime.Date;
-								newRow["NAV"] = Convert.ToDouble(nDNV[0].Row["NAV"]);
+								newRow["NAV"] = Convert.ToDouble(dailyNAVView[0].Row["NAV"]);
 								newRow["CNAV"] = cumNAV;
 							}
 							else
@@ -1027,17 +1027,17 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			{
 				dailyNAVRows = null;
 				newRow = null;
-				nDNV = null;
+				dailyNAVView = null;
 			}
 			return cNAVTable;
 		}
 
 		/// <summary>
-		/// Sum of NAV over trailDys days starting at startDate: CNAV on the last day minus CNAV on
+		/// Sum of NAV over trailDays days starting at startDate: CNAV on the last day minus CNAV on
 		/// the day before. Example: CNAV of 10, 20 and 30 on days 1 to 3; from day 2 for 2 days
 		/// gives 30 - 10 = 20. A date outside the table counts as 0.
 		/// </summary>
-		private double GetCollectiveNAV(int trailDys, string startDate, DataTable cNAVTable)
+		private double GetCollectiveNAV(int trailDays, string startDate, DataTable cNAVTable)
 		{
 			double cNAV = 0.0;
 			double cNAVFromDate = 0.0;
@@ -1059,7 +1059,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 					{
 						cNAVFromDate = Convert.ToDouble(cNAVRows[0]["CNAV"]);
 					}
-					tempDate = tempDate.AddDays(trailDys);
+					tempDate = tempDate.AddDays(trailDays);
 					toDate = DateLibrary.ConvertDateToInternational(tempDate);
 					cNAVRows = cNAVTable.Select("NAVDate = '" + toDate + "'");
 					if (cNAVRows.Length != 0)

@@ -36,25 +36,25 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         /// </summary>
         public DataSet GetDetailData(object filterBy)
         {
-            DataSet tbl = null;
+            DataSet navDataSet = null;
             DataSet returnSet = new DataSet("NAVComparisonDataset");
             try
             {
 
                 CreateDALInstance();
-                tbl = iMIMiscellaneousDAL.GetDetailData(filterBy);
+                navDataSet = iMIMiscellaneousDAL.GetDetailData(filterBy);
 
 
 
                 // The first column is NAVDate as text. Each distinct FundName then becomes a
                 // column, so a fund named "NAVDate" would clash with it.
                 DataTable navComparisonTable = new DataTable();
-                navComparisonTable.Columns.Add("NAVDate", Type.GetType("System.String"));
-                foreach (DataRow iterationVar in tbl.Tables["NAVComparisonData"].Rows)
+                navComparisonTable.Columns.Add("NAVDate", typeof(string));
+                foreach (DataRow navRow in navDataSet.Tables["NAVComparisonData"].Rows)
                 {
-                    if (!navComparisonTable.Columns.Contains(iterationVar["FundName"].ToString()))
+                    if (!navComparisonTable.Columns.Contains(navRow["FundName"].ToString()))
                     {
-                        navComparisonTable.Columns.Add(iterationVar["FundName"].ToString(), Type.GetType("System.Double"));
+                        navComparisonTable.Columns.Add(navRow["FundName"].ToString(), typeof(double));
                     }
 
                 }
@@ -62,25 +62,25 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
 
 
-                foreach (DataRow iterationVar in tbl.Tables["NAVComparisonData"].Rows)
+                foreach (DataRow navRow in navDataSet.Tables["NAVComparisonData"].Rows)
                 {
                     // Dates are stored as "dd/MMM/yyyy" text. A date is skipped once a row exists,
                     // so each date appears only once, in order of first appearance.
-                    if (navComparisonTable.Select("NAVDate = '" + Convert.ToDateTime(iterationVar["NAVDate"]).ToString("dd/MMM/yyyy") + "'").Length == 0)
+                    if (navComparisonTable.Select("NAVDate = '" + Convert.ToDateTime(navRow["NAVDate"]).ToString("dd/MMM/yyyy") + "'").Length == 0)
                     {
 
                         navComparisonRow = navComparisonTable.NewRow();
-                        navComparisonRow["NAVDate"] = Convert.ToDateTime(iterationVar["NAVDate"]).ToString("dd/MMM/yyyy");
+                        navComparisonRow["NAVDate"] = Convert.ToDateTime(navRow["NAVDate"]).ToString("dd/MMM/yyyy");
 
-                        foreach (DataColumn iterationVar1 in navComparisonTable.Columns)
+                        foreach (DataColumn fundColumn in navComparisonTable.Columns)
                         {
-                            if (iterationVar1.Caption != "NAVDate")
+                            if (fundColumn.Caption != "NAVDate")
                             {
                                 // The fund name has its single quotes doubled for the Select
                                 // filter. When a fund has more than one row for a date, only the
                                 // first NAV is used. A fund with no price that day stays DBNull.
-                                if (tbl.Tables["NAVComparisonData"].Select("NAVDate = '" + navComparisonRow["NAVDate"] + "' AND FundName = '" + iterationVar1.Caption.Replace("'", "''") + "'").Length != 0)
-                                    navComparisonRow[iterationVar1.Caption] = tbl.Tables["NAVComparisonData"].Select("NAVDate = '" + navComparisonRow["NAVDate"] + "' AND FundName = '" + iterationVar1.Caption.Replace("'", "''") + "'")[0]["NAV"].ToString();
+                                if (navDataSet.Tables["NAVComparisonData"].Select("NAVDate = '" + navComparisonRow["NAVDate"] + "' AND FundName = '" + fundColumn.Caption.Replace("'", "''") + "'").Length != 0)
+                                    navComparisonRow[fundColumn.Caption] = navDataSet.Tables["NAVComparisonData"].Select("NAVDate = '" + navComparisonRow["NAVDate"] + "' AND FundName = '" + fundColumn.Caption.Replace("'", "''") + "'")[0]["NAV"].ToString();
 
                             }
                         }
@@ -109,7 +109,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                         // HoliDate is compared as text against the formatted date, so holiday
                         // values must match the same "dd/MMM/yyyy" form.
-                        if (tbl.Tables["HolidayData"].Select("HoliDate = '" + tempRow["NAVDate"] + "'").Length != 0)
+                        if (navDataSet.Tables["HolidayData"].Select("HoliDate = '" + tempRow["NAVDate"] + "'").Length != 0)
                         {
                             continue;
                         }
@@ -140,7 +140,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                tbl = null;
+                navDataSet = null;
             }
 
             return returnSet;
