@@ -196,37 +196,37 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 // plans.
                 if (isHealthPlan)
                 {
-                    foreach (DataColumn coloumn in healthFeatureData.Columns)
+                    foreach (DataColumn column in healthFeatureData.Columns)
                     {
                         // Every column except ProdID becomes one Features/Data row taken from the
                         // first source row, so the report rows follow the column order of the
                         // source.
-                        if (coloumn.ColumnName != "ProdID")
+                        if (column.ColumnName != "ProdID")
                         {
                             rw = dtFeatures.NewRow();
-                            rw["Features"] = coloumn.ColumnName;
-                            rw["Data"] = healthFeatureData.Rows[0][coloumn.ColumnName];
+                            rw["Features"] = column.ColumnName;
+                            rw["Data"] = healthFeatureData.Rows[0][column.ColumnName];
                             dtFeatures.Rows.Add(rw);
                         }
                     }
                 }
 
-                foreach (DataColumn coloumn in featureData.Columns)
+                foreach (DataColumn column in featureData.Columns)
                 {
-                    if (coloumn.ColumnName != "ProdID")
+                    if (column.ColumnName != "ProdID")
                     {
                         rw = dtFeatures.NewRow();
 
-                        rw["Features"] = coloumn.ColumnName;
+                        rw["Features"] = column.ColumnName;
                         // The "Riders Available" column is replaced by the rider list built above
                         // instead of its stored value.
-                        if (coloumn.ColumnName == "Riders Available")
+                        if (column.ColumnName == "Riders Available")
                         {
                             rw["Data"] = riders;
                         }
                         else
                         {
-                            rw["Data"] = featureData.Rows[0][coloumn.ColumnName];
+                            rw["Data"] = featureData.Rows[0][column.ColumnName];
                         }
                         dtFeatures.Rows.Add(rw);
                     }
@@ -435,7 +435,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             //Hold the temp value
             string tempValue = "";
             string tempText = "";
-            string spaces = "";
+            string chargeText = "";
             try
             {
                 newChargesTable = new DataTable("FMChargeInfo");
@@ -447,17 +447,17 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     tempText = chargesTable.DefaultView[i]["FundShorName"].ToString();
                     if (chargesTable.DefaultView[i]["Charges"] == null || chargesTable.DefaultView[i]["Charges"] == System.DBNull.Value)
                     {
-                        spaces = "-";
+                        chargeText = "-";
                     }
                     else
                     {
-                        spaces = Convert.ToDouble(chargesTable.DefaultView[i]["Charges"]).ToString("0.00") + "%";
+                        chargeText = Convert.ToDouble(chargesTable.DefaultView[i]["Charges"]).ToString("0.00") + "%";
                     }
                     // Pads each fund line to a fixed width of 27 characters so the charge values
                     // line up in a column, e.g. "Equity" (6) with "1.35%" (5) gets 16 spaces. If
                     // the name plus the charge is longer than 27 characters, the count goes
                     // negative and the String constructor throws ArgumentOutOfRangeException.
-                    tempValue = tempValue + tempText + new String(' ', 27 - spaces.Length - tempText.Length) + spaces + "\n";
+                    tempValue = tempValue + tempText + new String(' ', 27 - chargeText.Length - tempText.Length) + chargeText + "\n";
                 }
                 rwCharges = newChargesTable.NewRow();
                 rwCharges["FM Charges"] = tempValue;
@@ -478,17 +478,17 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             string tempValue = "";
             string tempText = "";
             //Premium, Term, Payment Modes, and Premium Allocation Charges
-            string temp1 = "";
-            string temp2 = "";
-            string temp3 = "";
-            string temp4 = "";
-            string temp5 = "";
-            string temp6 = "";
+            string termText = "";
+            string pptText = "";
+            string premiumText = "";
+            string chargeText = "";
+            string policyYearText = "";
+            string modeText = "";
             //Compare variables       
-            string chargeTerm1 = "";
-            string chargeTerm2 = "";
-            string chargeTerm3 = "";
-            string paymentMode = "";
+            string prevTermText = "";
+            string prevPPTText = "";
+            string prevPremiumText = "";
+            string prevModeText = "";
             try
             {
                 newChargesTable = new DataTable("AllocChargeInfo");
@@ -505,19 +505,19 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     // text.
                     if (chargesTable.DefaultView[i]["TermFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["TermTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["TermFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["TermTo"]) < 99))
                     {
-                        temp1 = "Policy Term : " + chargesTable.DefaultView[i]["TermFrom"].ToString() + "-" + chargesTable.DefaultView[i]["TermTo"].ToString();
+                        termText = "Policy Term : " + chargesTable.DefaultView[i]["TermFrom"].ToString() + "-" + chargesTable.DefaultView[i]["TermTo"].ToString();
                     }
                     else
                     {
-                        temp1 = "";
+                        termText = "";
                     }
                     if (chargesTable.DefaultView[i]["PPTFrom"] != System.DBNull.Value && chargesTable.DefaultView[i]["PPTTo"] != System.DBNull.Value && (Convert.ToInt64(chargesTable.DefaultView[i]["PPTFrom"]) > 1 || Convert.ToInt64(chargesTable.DefaultView[i]["PPTTo"]) < 99))
                     {
-                        temp2 = "Premium Term : " + chargesTable.DefaultView[i]["PPTFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PPTTo"].ToString();
+                        pptText = "Premium Term : " + chargesTable.DefaultView[i]["PPTFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PPTTo"].ToString();
                     }
                     else
                     {
-                        temp2 = "";
+                        pptText = "";
                     }
                     // Premium bounds default to 1 and 999999999. A lower bound above 1 with the
                     // upper bound at the ceiling is shown as open-ended, e.g. 5000 to 999999999
@@ -526,26 +526,26 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         if (Convert.ToInt64(chargesTable.DefaultView[i]["PremFrom"]) > 1 && Convert.ToInt64(chargesTable.DefaultView[i]["PremTo"]) >= 999999999)
                         {
-                            temp3 = "Premium : Rs." + chargesTable.DefaultView[i]["PremFrom"].ToString() + " & above";
+                            premiumText = "Premium : Rs." + chargesTable.DefaultView[i]["PremFrom"].ToString() + " & above";
                         }
                         else
                         {
-                            temp3 = "Premium : Rs." + chargesTable.DefaultView[i]["PremFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PremTo"].ToString();
+                            premiumText = "Premium : Rs." + chargesTable.DefaultView[i]["PremFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PremTo"].ToString();
                         }
                     }
                     else
                     {
-                        temp3 = "";
+                        premiumText = "";
                     }
                     // Only PaymMode values of 1 to 4 characters are shown. Longer strings are left
                     // out of the grouping text.
                     if (Convert.ToString(chargesTable.DefaultView[i]["PaymMode"]).Length > 0 && Convert.ToString(chargesTable.DefaultView[i]["PaymMode"]).Length < 5)
                     {
-                        temp6 = "Mode : " + chargesTable.DefaultView[i]["PaymMode"].ToString();
+                        modeText = "Mode : " + chargesTable.DefaultView[i]["PaymMode"].ToString();
                     }
                     else
                     {
-                        temp6 = "";
+                        modeText = "";
                     }
                     // When the policy-year range is missing or covers the full default of 1 to 99,
                     // it is shown as "1 & above".
@@ -554,46 +554,46 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                         if (Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearFrom"]) > 1 && Convert.ToInt32(chargesTable.DefaultView[i]["PoliYearTo"]) >= 99)
                         {
-                            temp5 = Convert.ToString(chargesTable.DefaultView[i]["PoliYearFrom"]) + " & above";
+                            policyYearText = Convert.ToString(chargesTable.DefaultView[i]["PoliYearFrom"]) + " & above";
                         }
                         else
                         {
-                            temp5 = chargesTable.DefaultView[i]["PoliYearFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PoliYearTo"].ToString();
+                            policyYearText = chargesTable.DefaultView[i]["PoliYearFrom"].ToString() + "-" + chargesTable.DefaultView[i]["PoliYearTo"].ToString();
                         }
                     }
                     else
                     {
-                        temp5 = "1 & above";
+                        policyYearText = "1 & above";
                     }
                     if (chargesTable.DefaultView[i]["AlloChar"] == null || chargesTable.DefaultView[i]["AlloChar"] == System.DBNull.Value)
                     {
-                        temp4 = "-";
+                        chargeText = "-";
                     }
                     else
                     {
                         if (Convert.ToString(chargesTable.DefaultView[i]["Unit"]) == "P")
-                            temp4 = Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00") + "%";
+                            chargeText = Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00") + "%";
                         else if (Convert.ToString(chargesTable.DefaultView[i]["Unit"]) == "R")
-                            temp4 = "Rs. " + Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00");
+                            chargeText = "Rs. " + Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00");
                         else
-                            temp4 = Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00");
+                            chargeText = Convert.ToDouble(chargesTable.DefaultView[i]["AlloChar"]).ToString("0.00");
                     }
                     // A row that matches the previous row's term, premium term, premium and mode
                     // text only adds another policy-year line under the current numbered block.
                     // Any difference starts a new numbered block with its own header. The grouping
                     // therefore depends on the rows arriving in sorted order.
-                    if (i > 0 && temp1 == chargeTerm1 && temp2 == chargeTerm2 && temp3 == chargeTerm3 && temp6 == paymentMode)
+                    if (i > 0 && termText == prevTermText && pptText == prevPPTText && premiumText == prevPremiumText && modeText == prevModeText)
                     {
-                        if (temp5.Contains("& above"))
+                        if (policyYearText.Contains("& above"))
                         {
                             // "& above" entries get a pad to 15 characters and ranges a pad to 20.
-                            // A temp5 longer than either width makes the space count negative and
-                            // throws.
-                            tempValue = tempValue + temp5 + new String(' ', 15 - temp5.Length) + temp4 + "\n";
+                            // A policyYearText longer than either width makes the space count
+                            // negative and throws.
+                            tempValue = tempValue + policyYearText + new String(' ', 15 - policyYearText.Length) + chargeText + "\n";
                         }
                         else
                         {
-                            tempValue = tempValue + temp5 + new String(' ', 20 - temp5.Length) + temp4 + "\n";
+                            tempValue = tempValue + policyYearText + new String(' ', 20 - policyYearText.Length) + chargeText + "\n";
                         }
                     }
                     else
@@ -602,14 +602,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         // blocks from 1 and is not the source row index.
                         if (i > 0) tempValue = tempValue + "\n";
                         tempValue = tempValue + count + ")";
-                        if (temp1 != "")
-                            tempText = tempText + temp1 + "\n";
-                        if (temp2 != "")
-                            tempText = tempText + temp2 + "\n";
-                        if (temp3 != "")
-                            tempText = tempText + temp3 + "\n";
-                        if (temp6 != "")
-                            tempText = tempText + temp6 + "\n";
+                        if (termText != "")
+                            tempText = tempText + termText + "\n";
+                        if (pptText != "")
+                            tempText = tempText + pptText + "\n";
+                        if (premiumText != "")
+                            tempText = tempText + premiumText + "\n";
+                        if (modeText != "")
+                            tempText = tempText + modeText + "\n";
 
                         // Makes sure the block header ends with a line break even when no
                         // condition text applies, so the "Policy Year" heading starts on its own
@@ -618,20 +618,20 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                             tempText = tempText + "\n";
                         tempValue = tempValue + tempText;
                         tempValue = tempValue + "Policy Year    Charge\n";
-                        if (temp5.Contains("& above"))
+                        if (policyYearText.Contains("& above"))
                         {
-                            tempValue = tempValue + temp5 + new String(' ', 15 - temp5.Length) + temp4 + "\n";
+                            tempValue = tempValue + policyYearText + new String(' ', 15 - policyYearText.Length) + chargeText + "\n";
                         }
                         else
                         {
-                            tempValue = tempValue + temp5 + new String(' ', 20 - temp5.Length) + temp4 + "\n";
+                            tempValue = tempValue + policyYearText + new String(' ', 20 - policyYearText.Length) + chargeText + "\n";
                         }
                         count++;
                     }
-                    chargeTerm1 = temp1;
-                    chargeTerm2 = temp2;
-                    chargeTerm3 = temp3;
-                    paymentMode=temp6;
+                    prevTermText = termText;
+                    prevPPTText = pptText;
+                    prevPremiumText = premiumText;
+                    prevModeText=modeText;
                 }
                 rwCharges = newChargesTable.NewRow();
                 rwCharges["Allocation Charges"] = tempValue;
@@ -654,7 +654,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             string charPPT = "";
             string charPrem= "";
             string charSA = "";
-            string polimonth = "";
+            string policyMonth = "";
             string initialChar="";
             string incrementChar="";
             string paymentMode = "";
@@ -734,16 +734,16 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {   
                         if (Convert.ToInt32(chargesTable.DefaultView[i]["InitCharFromMont"]) > 1 && Convert.ToInt32(chargesTable.DefaultView[i]["InitCharToMont"]) >= 1200)
                         {
-                            polimonth = chargesTable.DefaultView[i]["InitCharFromMont"].ToString() + " & above";
+                            policyMonth = chargesTable.DefaultView[i]["InitCharFromMont"].ToString() + " & above";
                         }
                         else
                         {
-                            polimonth = chargesTable.DefaultView[i]["InitCharFromMont"].ToString() + "-" + chargesTable.DefaultView[i]["InitCharToMont"].ToString();
+                            policyMonth = chargesTable.DefaultView[i]["InitCharFromMont"].ToString() + "-" + chargesTable.DefaultView[i]["InitCharToMont"].ToString();
                         }
                     }
                     else
                     {
-                        polimonth = "";
+                        policyMonth = "";
                     }                
 
                     if(Convert.ToString(chargesTable.DefaultView[i]["PaymMode"]).Length >0 && Convert.ToString(chargesTable.DefaultView[i]["PaymMode"]).Length <5)
@@ -872,8 +872,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     {
                         // The initial charge text is appended only when a charge value exists. The
                         // policy-month range is mentioned only if it narrows 1-1200.
-                        tempValue = tempValue + " Initial Charge "; if (polimonth != "")
-                            tempValue = tempValue + " for Policy Month " + polimonth;
+                        tempValue = tempValue + " Initial Charge "; if (policyMonth != "")
+                            tempValue = tempValue + " for Policy Month " + policyMonth;
                         tempValue = tempValue + " will be " + initialChar; 
                     }
                     if (incrementChar != "")
@@ -907,14 +907,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                 // Turns the single benefit row into one name/value row per column, skipping
                 // ProdID. An empty benefitData table throws.
-                foreach (DataColumn coloumn in benefitData.Columns)
+                foreach (DataColumn column in benefitData.Columns)
                 {
-                    if (coloumn.ColumnName != "ProdID")
+                    if (column.ColumnName != "ProdID")
                     {
                         rw = dtBenefits.NewRow();
 
-                        rw["Benefits"] = coloumn.ColumnName;
-                        rw["Data"] = benefitData.Rows[0][coloumn.ColumnName];
+                        rw["Benefits"] = column.ColumnName;
+                        rw["Data"] = benefitData.Rows[0][column.ColumnName];
                         dtBenefits.Rows.Add(rw);
                     }
                 }
@@ -938,14 +938,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                 // Turns the single terms row into one name/value row per column, skipping ProdID.
                 // An empty termsData table throws.
-                foreach (DataColumn coloumn in termsData.Columns)
+                foreach (DataColumn column in termsData.Columns)
                 {
-                    if (coloumn.ColumnName != "ProdID")
+                    if (column.ColumnName != "ProdID")
                     {
                         rw = dtTerms.NewRow();
 
-                        rw["Terms"] = coloumn.ColumnName;
-                        rw["Data"] = termsData.Rows[0][coloumn.ColumnName];
+                        rw["Terms"] = column.ColumnName;
+                        rw["Data"] = termsData.Rows[0][column.ColumnName];
                         dtTerms.Rows.Add(rw);
                     }
                 }
@@ -986,18 +986,18 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     boundaryTable.Columns.Add("Condn", typeof(string));
                     boundaryTable.Columns.Add("Data", typeof(string));
 
-                    foreach (DataColumn coloumn in boundaryConvert.Columns)
+                    foreach (DataColumn column in boundaryConvert.Columns)
                     {
                         
                         modeTemp = "";
                         row = boundaryTable.NewRow();
-                        row["Condn"] = coloumn.ColumnName;
+                        row["Condn"] = column.ColumnName;
                         // Expands the letter codes in ModeAllo into names in a fixed order,
                         // whatever order the codes appear in, e.g. "MY" gives "Yearly, Monthly".
                         // Unknown letters are ignored.
                         if (Convert.ToString(row["Condn"]) == "Mode of Premium")
                         {
-                            modeStr = Convert.ToString(boundaryConvert.Rows[0][coloumn.ColumnName]);
+                            modeStr = Convert.ToString(boundaryConvert.Rows[0][column.ColumnName]);
                             if (modeStr.Contains("Y"))
                                 modeTemp = "Yearly, ";
                             if (modeStr.Contains("H"))
@@ -1016,7 +1016,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         }
                         else
                         {
-                            row["Data"] = boundaryConvert.Rows[0][coloumn.ColumnName];
+                            row["Data"] = boundaryConvert.Rows[0][column.ColumnName];
                         }
                         boundaryTable.Rows.Add(row);
                     }
