@@ -40,7 +40,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             decimal units = 0;
             DBParameters dbParameters = null;
             DataTable dTable = null;
-            bool delayExtension = false;
+            bool useFIFOCost = false;
             string[] filterBySplit = null;
             object strfilterBy = null;
             CommonLibBL commonLibrary = null;
@@ -50,14 +50,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 imfMiscDALExt = CreateDALInstance();
                 dbParameters = new DBParameters();
 
-                //Split the string into Where value and Delay  Execution boolean value
+                //Split the string into Where value and the FIFO average cost flag
                 filterBySplit = filterBy.ToString().Split('~');
                 // The part before the first '~' is the filter sent to the DAL. The optional second
                 // part must parse as a boolean (for example "true"), or Convert.ToBoolean throws.
                 strfilterBy = filterBySplit[0];
                 if (filterBySplit.Length > 1)
                 {
-                    delayExtension = Convert.ToBoolean(filterBySplit[1]);
+                    useFIFOCost = Convert.ToBoolean(filterBySplit[1]);
                 }
              
                 
@@ -113,7 +113,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                     }
 
                     //Calculate Average Cost
-                    if (delayExtension)
+                    if (useFIFOCost)
                     {
                         commonLibrary = new CommonLibBL(dataLibrary);
                         dr["AvgCost"] = Math.Round(commonLibrary.GetAVGCost(

@@ -116,7 +116,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         /// Works on the rows in place. A row with no stored rate is looked up, its rate and basis
         /// are written back, then bill amount and difference are filled in.
         /// </summary>
-        private void ModifyBatchEditDetail(DataTable brokarageBatchEditDetail)
+        private void ModifyBatchEditDetail(DataTable brokerageBatchEditDetail)
         {
 
 
@@ -134,7 +134,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 objCommonLibraryBL = new CommonLibBL(dataLibrary);
                 outDBParameters = new DBParameters();
 
-                foreach (DataRow dr in brokarageBatchEditDetail.Rows)
+                foreach (DataRow dr in brokerageBatchEditDetail.Rows)
                 {
 
                     /// Retrieve MFBrokerage
