@@ -346,7 +346,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 			double collectiveNAV = 0;
 			DataRow[] tempRows = null;
 			DataRow trailRow = null;
-			DataRow[] tempRows1 = null;
+			DataRow[] remainderRows = null;
 			DateTime tranDate;
 			TimeSpan ts ;
 			string filter = "";
@@ -453,9 +453,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
 					// Remainders left after each partial redemption of this lot, in date order.
 					filter = "SrNo = " + Convert.ToInt32(balRow["SrNo"]);
-					tempRows1 = redemptionTable.Select(filter,"TranDate");
+					remainderRows = redemptionTable.Select(filter,"TranDate");
 
-					foreach (DataRow redRow in tempRows1)
+					foreach (DataRow redRow in remainderRows)
 					{
 						trailRow = trailCommissionTable.NewRow();
 						trailRow["FoliID"] = folioRow["FoliID"];

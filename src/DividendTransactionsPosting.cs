@@ -283,7 +283,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             DataRow drSalesChanData = null;
             String filter = "";
             String filter1 = "";
-            DateTime navDate, divoptiDate, FundDate, exdivDate1;
+            DateTime navDate, divoptiDate, FundDate, exDividendDate;
             decimal dividendAmount = 0, rsPerUnit,AmountSum;
             decimal Amount;
             Amount = 0;
@@ -312,7 +312,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 // The transaction date is moved forward past holidays; growth and sweep rows use
                 // this date.
                 FundDate = NextExecutionDate.CheckDate(navDate, fundID, HolidayData, true);
-                exdivDate1 = FundDate;
+                exDividendDate = FundDate;
                 if (foundRows.Length != 0)
                 {
                     
@@ -347,14 +347,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                             {
                                 // With no ex-dividend date given, payout uses the next working day
                                 // after the transaction date.
-                                exdivDate1 = navDate.AddDays(1);
+                                exDividendDate = navDate.AddDays(1);
                                 //Sunday is not considered as Holiday in the Client Database.
-                                exdivDate1 = NextExecutionDate.CheckDate(exdivDate1, fundID, HolidayData, true);
+                                exDividendDate = NextExecutionDate.CheckDate(exDividendDate, fundID, HolidayData, true);
                             }
                             else
-                                exdivDate1 = Convert.ToDateTime(dividendTransactionData.Rows[0]["ExDiviDate"]);
+                                exDividendDate = Convert.ToDateTime(dividendTransactionData.Rows[0]["ExDiviDate"]);
                                 // Payouts dated in the future are skipped.
-                                if (exdivDate1 > System.DateTime.Today)
+                                if (exDividendDate > System.DateTime.Today)
                                 {
                                        continue;
                                 }
@@ -384,7 +384,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                                     drSalesChanData["TranDate"] = FundDate;
                                 }
                                 else
-                                    drSalesChanData["TranDate"] = System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 3 ? FundDate : exdivDate1;
+                                    drSalesChanData["TranDate"] = System.Convert.ToInt16(drFIFOInward["DiviOpti"]) == 3 ? FundDate : exDividendDate;
                                 drSalesChanData["Units"] = drFIFOInward["Units"];
                                 drSalesChanData["DistID"] = drFIFOInward["DistID"];
                                 drSalesChanData["SaleChanId"] = drFIFOInward["SaleChanId"];
